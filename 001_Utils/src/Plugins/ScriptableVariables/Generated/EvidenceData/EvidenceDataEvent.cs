@@ -1,0 +1,13 @@
+using System;
+using UnityEngine.Events;
+
+namespace Plugins.ScriptableVariables.Generated.EvidenceData
+{
+    /// <summary>
+    /// Non-generic subclass that gives the serializer a concrete type for the event arrays.
+    /// </summary>
+    [Serializable]
+    public class EvidenceDataEvent : UnityEvent<SO.EvidenceData>
+    {
+    }
+}

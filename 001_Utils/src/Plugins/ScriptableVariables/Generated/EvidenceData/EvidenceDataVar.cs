@@ -1,0 +1,14 @@
+using JetBrains.Annotations;
+using UnityEngine;
+
+namespace Plugins.ScriptableVariables.Generated.EvidenceData
+{
+    [CreateAssetMenu (menuName = "Scriptable Variables/EvidenceData/Variable")]
+    public class EvidenceDataVar : ScriptableVar<SO.EvidenceData>
+    {
+        /// <summary>
+        /// Never read here; UsedImplicitly stops the unused-member warning.
+        /// </summary>
+        [UsedImplicitly] private const string DisplayType = "EvidenceData";
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using JetBrains.Annotations;
+using UnityEngine;
+
+namespace Plugins.ScriptableVariables.Generated.IncomingMail
+{
+    [Serializable]
+    public class IncomingMailCollectionReader : BaseCollectionReader<Mail.ScriptableObjects.IncomingMail, IncomingMailCollectionVar>
+    {
+        [SerializeField] private IncomingMailEvent[] unityEvents;
+        /// <summary>
+        /// Hands the base class the serialized event at index as a plain Action. An index beyond
+        /// unityEvents throws IndexOutOfRangeException.
+        /// </summary>
+        protected sealed override Action<Mail.ScriptableObjects.IncomingMail> GetUnityEventInvoke(int index)
+        {
+            return new Action<Mail.ScriptableObjects.IncomingMail>(unityEvents[index].Invoke);
+        }
+
+        /// <summary>
+        /// Serialized only and never read by this class, hence UsedImplicitly. It has two entries,
+        /// for element added and element removed.
+        /// </summary>
+        [SerializeField] [UsedImplicitly] private string[] unityEventNames = new[]
+                                                                             {
+                                                                                 "On Element Added",
+                                                                                 "On Element Removed",
+                                                                                 
+                                                                             };
+    }
+}

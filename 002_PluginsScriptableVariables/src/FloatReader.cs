@@ -1,0 +1,71 @@
+using System;
+using JetBrains.Annotations;
+using UnityEngine;
+
+namespace Plugins.ScriptableVariables
+{
+	[Serializable]
+	public class FloatReader : BaseReader<float, FloatVar>
+	{
+		[SerializeField]
+		private FloatEvent[] unityEvents;
+
+		private float oldValueDecreased;
+		private float oldValueIncreased;
+
+		/// <summary>
+		/// Both trackers start at the current value, so the first change is compared against it and
+		/// not against 0.
+		/// </summary>
+		protected override void Setup()
+		{
+			base.Setup();
+
+			oldValueDecreased = Value;
+			oldValueIncreased = Value;
+		}
+
+		/// <summary>
+		/// Slot 1 fires when the value drops below the last one seen, and slot 2 when it rises.
+		/// Each tracker updates on every call, fired or not.
+		/// </summary>
+		protected sealed override Action<float> GetUnityEventInvoke(int index)
+		{
+			switch (index)
+			{
+				case 1:
+					return value =>
+					{
+						// Example: tracked 5, new 3 fires; new 3 again doesn't fire.
+						if (oldValueIncreased > value)
+						{
+							unityEvents[index].Invoke(value);
+						}
+
+						oldValueIncreased = value;
+					};
+				case 2:
+					return value =>
+					{
+						if (oldValueDecreased < value)
+						{
+							unityEvents[index].Invoke(value);
+						}
+
+						oldValueDecreased = value;
+					};
+				default:
+					// Slot 0 and any other index forward every value.
+					return value => { unityEvents[index].Invoke(value); };
+			}
+		}
+
+		[SerializeField, UsedImplicitlyAttribute]
+		private string[] unityEventNames = new[]
+		{
+			"On Value Changed",
+			"On Value Decreased",
+			"On Value Increased",
+		};
+	}
+}

@@ -1,0 +1,14 @@
+using JetBrains.Annotations;
+using UnityEngine;
+
+namespace Plugins.ScriptableVariables
+{
+  /// <summary>
+  /// This component only hosts a Vector2Reader for its events.
+  /// </summary>
+  public class Vector2Listener : MonoBehaviour
+  {
+    [SerializeField, UsedImplicitlyAttribute]
+    private Vector2Reader vector2Reader;
+  }
+}

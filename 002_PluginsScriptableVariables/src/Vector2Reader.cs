@@ -1,0 +1,27 @@
+using System;
+using JetBrains.Annotations;
+using UnityEngine;
+
+namespace Plugins.ScriptableVariables
+{
+	[Serializable]
+	public class Vector2Reader : BaseReader<Vector2, Vector2Var>
+	{
+		[SerializeField]
+		private Vector2Event[] unityEvents;
+
+		/// <summary>
+		/// The only slot, 0, fires on every change.
+		/// </summary>
+		protected sealed override Action<Vector2> GetUnityEventInvoke(int index)
+		{
+			return unityEvents[index].Invoke;
+		}
+
+		[SerializeField, UsedImplicitlyAttribute]
+		private string[] unityEventNames = new[]
+		{
+			"On Value Changed",
+		};
+	}
+}
