@@ -40,12 +40,12 @@ namespace Coffee
 			// Starts hidden; the first FadeIn tweens alpha up to 1.
 			group.alpha = 0;
 
-			currentFillAmount.AutoBindListener(UpdateText, ScriptableVarUtils.AutoBindingMode.Permanent,
-				ScriptableVarUtils.CallMode.OnValueChanged);
+			currentFillAmount.AutoBindListener(UpdateText, ScriptableVarUtils.AutoBindingMode.AWAKE_DESTROY,
+				ScriptableVarUtils.CallMode.NEVER);
 			// Max uses a different call mode than the current count, so text also refreshes when
 			// the max is rebound.
-			maxFillAmount.AutoBindListener(UpdateText, ScriptableVarUtils.AutoBindingMode.Permanent,
-				ScriptableVarUtils.CallMode.NotifyOnRebindings);
+			maxFillAmount.AutoBindListener(UpdateText, ScriptableVarUtils.AutoBindingMode.AWAKE_DESTROY,
+				ScriptableVarUtils.CallMode.ON_ENABLE);
 		}
 
 		private void UpdateText()

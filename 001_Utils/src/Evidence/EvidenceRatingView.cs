@@ -1,6 +1,5 @@
 using DG.Tweening;
 using Plugins.ScriptableVariables;
-using UI.Savings;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using DG.Tweening;
 using Plugins.ScriptableVariables;
 using Mail.ScriptableObjects;
 using TMPro;
-using UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -63,7 +62,7 @@ namespace Mail
         private void Awake()
         {
             // Bound for enable/disable so only active slots react to a rejected answer.
-            onAnswerRejected.AutoBindListener(OnAnswerRejected, ScriptableVarUtils.AutoBindingMode.EnableDisable);
+            onAnswerRejected.AutoBindListener(OnAnswerRejected, ScriptableVarUtils.AutoBindingMode.ENABLE_DISABLE);
             deleteButton.interactable = false;
         }
 

@@ -2,7 +2,6 @@ using DG.Tweening;
 using Plugins.ScriptableVariables;
 using Plugins.ScriptableVariables.Generated.IncomingMail;
 using Mail.ScriptableObjects;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Utils.Audio;
@@ -48,7 +47,7 @@ namespace Mail
                 .SetAutoKill(false)
                 .Pause();
             // Invoked on bind so a mail already selected is checked at once.
-            selectedMail.AutoBindListener(OnMailChanged, ScriptableVarUtils.AutoBindingMode.EnableDisable, ScriptableVarUtils.CallMode.InvokeOnBind);
+            selectedMail.AutoBindListener(OnMailChanged, ScriptableVarUtils.AutoBindingMode.ENABLE_DISABLE, ScriptableVarUtils.CallMode.ON_BIND);
         }
 
         private void OnMailChanged()

@@ -46,7 +46,7 @@ namespace Mail
 		{
 			// Re-evaluated on every selection change so only the row of the selected mail is
 			// tinted.
-			selectedMail.AutoBindListener(() => RefreshBackground(CurrentlySelected), ScriptableVarUtils.AutoBindingMode.EnableDisable, ScriptableVarUtils.CallMode.InvokeOnEnable);
+			selectedMail.AutoBindListener(() => RefreshBackground(CurrentlySelected), ScriptableVarUtils.AutoBindingMode.ENABLE_DISABLE, ScriptableVarUtils.CallMode.ON_ENABLE);
 			button.onClick.AddListener(Select);
 			Vector2 tmp = ((RectTransform) transform).sizeDelta;
 			// Slides the row in from one row-width to the left.

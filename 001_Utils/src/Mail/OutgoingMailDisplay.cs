@@ -76,7 +76,7 @@ namespace Mail
                 {
                     Hide();
                 }
-            }, callMode: ScriptableVarUtils.CallMode.OnChange);
+            }, callMode: ScriptableVarUtils.CallMode.NEVER);
             selectedMail.AutoBindListener(ChangeMail);
             onAnswerWasSend.AutoBindListener(SendAnswer);
         }

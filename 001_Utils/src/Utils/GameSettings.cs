@@ -1,7 +1,6 @@
 using System.Globalization;
 using JetBrains.Annotations;
 using Plugins.ScriptableVariables;
-using Mail.DataTypes.BaseDataTypes;
 using Mail.ScriptableObjects;
 using Plugins.ScriptableVariables.Generated.IncomingMail;
 using UnityEngine;

@@ -10,7 +10,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Utils;
-using Logger = Utils.Logger;
 
 namespace DeskObjects.EvidenceText
 {
