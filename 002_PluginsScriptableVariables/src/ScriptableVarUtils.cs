@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 
@@ -182,19 +183,18 @@ namespace Plugins.ScriptableVariables
 
         /// <summary>
         /// Expects "(x,y)": the first and last characters are dropped and the rest split on commas.
-        /// Dots are turned into commas before float.Parse, so parsing follows the current culture's
-        /// decimal separator.
+        /// The numbers are parsed with the invariant culture, as Vector ToString writes them.
         /// </summary>
         public static Vector2 ParseVector2(string value)
         {
             var split = value.Substring(1, value.Length - 2).Split(','); //remove () and split
-            return new Vector2(float.Parse(split[0].Replace(".", ",")), float.Parse(split[1].Replace(".", ",")));
+            return new Vector2(float.Parse(split[0], CultureInfo.InvariantCulture), float.Parse(split[1], CultureInfo.InvariantCulture));
         }
 
         public static Vector3 ParseVector3(string value)
         {
             var split = value.Substring(1, value.Length - 2).Split(','); //remove () and split
-            return new Vector3(float.Parse(split[0].Replace(".", ",")), float.Parse(split[1].Replace(".", ",")), float.Parse(split[2].Replace(".", ",")));
+            return new Vector3(float.Parse(split[0], CultureInfo.InvariantCulture), float.Parse(split[1], CultureInfo.InvariantCulture), float.Parse(split[2], CultureInfo.InvariantCulture));
         }
     }
 }

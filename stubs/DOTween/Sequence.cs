@@ -58,8 +58,9 @@ namespace DG.Tweening
             for (int i = 0; i < items.Count && !killed; i++)
             {
                 var (time, tween, callback) = items[i];
+                // At the end every tween ends too, whatever float rounding left of to - time.
                 if (tween != null)
-                    tween.SeqGoto(to - time);
+                    tween.SeqGoto(to >= duration ? float.PositiveInfinity : to - time);
                 else if (!backwards && time >= from && (time < to || to >= duration))
                     callback?.Invoke();
             }

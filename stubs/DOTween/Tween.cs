@@ -257,8 +257,10 @@ namespace DG.Tweening
             return t;
         }
 
+        /// <summary>A null tween is ignored, as DOTween only logs it.</summary>
         public static T Pause<T>(this T t) where T : Tween
         {
+            if (t == null) return t;
             t.playing = false;
             return t;
         }

@@ -6,24 +6,8 @@ using System.Text.Json.Serialization.Metadata;
 
 namespace UnityEngine
 {
-    public class Texture : Object
-    {
-        public int width { get; set; }
-
-        public int height { get; set; }
-    }
-
-    public class Texture2D : Texture { }
-
     /// <summary>A plain asset; the host makes one with new Sprite { name = ... }.</summary>
-    public class Sprite : Object
-    {
-        public Texture2D texture { get; set; }
-
-        public Rect rect { get; set; }
-    }
-
-    public class Material : Object { }
+    public class Sprite : Object { }
 
     public class GUIContent
     {
@@ -31,8 +15,6 @@ namespace UnityEngine
 
         public GUIContent(string text) => this.text = text;
     }
-
-    public class Font : Object { }
 
     /// <summary>Returns the assets EngineHost.AddResource placed under a path.</summary>
     public static class Resources
@@ -47,14 +29,6 @@ namespace UnityEngine
                 if (asset is T t && (path.Length == 0 || p == path || p.StartsWith(path + "/")))
                     list.Add(t);
             return list.ToArray();
-        }
-
-        public static T Load<T>(string path) where T : Object
-        {
-            foreach (var (p, asset) in assets)
-                if (asset is T t && p == path.Trim('/'))
-                    return t;
-            return null;
         }
     }
 
@@ -108,7 +82,6 @@ namespace UnityEngine
     {
         [SerializeField] private AudioClip m_Clip;
         [SerializeField] private float m_Volume = 1f;
-        [SerializeField] private bool m_Loop;
         [SerializeField] private Audio.AudioMixerGroup m_Output;
 
         public AudioClip clip
@@ -123,28 +96,13 @@ namespace UnityEngine
             set => m_Volume = value;
         }
 
-        public bool loop
-        {
-            get => m_Loop;
-            set => m_Loop = value;
-        }
-
         public Audio.AudioMixerGroup outputAudioMixerGroup
         {
             get => m_Output;
             set => m_Output = value;
         }
 
-        public bool isPlaying { get; private set; }
-
-        public void Play()
-        {
-            isPlaying = m_Clip != null;
-            if (isPlaying)
-                EngineHost.Played.Add((m_Clip, m_Volume, m_Output));
-        }
-
-        public void Stop() => isPlaying = false;
+        public void Play() => EngineHost.Played.Add((m_Clip, m_Volume, m_Output));
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) => EngineHost.Played.Add((clip, m_Volume * volumeScale, m_Output));
     }
@@ -178,20 +136,11 @@ namespace UnityEngine.Pool
             this.maxSize = maxSize;
         }
 
-        public int CountAll { get; private set; }
-
-        public int CountInactive => inactive.Count;
-
-        public int CountActive => CountAll - CountInactive;
-
         public T Get()
         {
             T item;
             if (inactive.Count == 0)
-            {
                 item = createFunc();
-                CountAll++;
-            }
             else
                 item = inactive.Pop();
             actionOnGet?.Invoke(item);
@@ -206,18 +155,7 @@ namespace UnityEngine.Pool
             if (inactive.Count < maxSize)
                 inactive.Push(element);
             else
-            {
-                CountAll--;
                 actionOnDestroy?.Invoke(element);
-            }
-        }
-
-        public void Clear()
-        {
-            foreach (var item in inactive)
-                actionOnDestroy?.Invoke(item);
-            inactive.Clear();
-            CountAll = 0;
         }
     }
 }

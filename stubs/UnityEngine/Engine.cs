@@ -63,7 +63,7 @@ namespace UnityEngine
                 Deactivate(go);
         }
 
-        /// <summary>OnAfterDeserialize for every component first, then Awake and OnEnable component by component.</summary>
+        /// <summary>Fields the host set are completed and OnAfterDeserialize runs for every component first, then Awake and OnEnable component by component.</summary>
         internal static void Activate(GameObject go, Component only)
         {
             var list = new List<Component>();
@@ -76,6 +76,7 @@ namespace UnityEngine
                 if (c.deserialized)
                     continue;
                 c.deserialized = true;
+                Serializer.Instance(c);
                 Serializer.AfterDeserialize(c);
             }
             foreach (var c in list)
@@ -490,8 +491,6 @@ namespace UnityEngine
         private static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
         {
             var go = GameObject.Create(src.name, src.transform is RectTransform);
-            go.tag = src.tag;
-            go.layer = src.layer;
             go.active = src.active;
             map[src] = go;
             map[src.transform] = go.transform;

@@ -141,12 +141,12 @@ namespace UnityEngine
             set => Input.mousePosition = value;
         }
 
-        /// <summary>GetKey while down; GetKeyDown/GetKeyUp in the first Frame after the change.</summary>
+        /// <summary>GetKey while down; GetKeyUp in the first Frame after the release.</summary>
         public static void SetKey(KeyCode key, bool down)
         {
-            if (down && Input.held.Add(key))
-                Input.pressedPending.Add(key);
-            else if (!down && Input.held.Remove(key))
+            if (down)
+                Input.held.Add(key);
+            else if (Input.held.Remove(key))
                 Input.releasedPending.Add(key);
         }
 

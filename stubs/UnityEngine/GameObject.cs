@@ -1,7 +1,6 @@
 // Stand-in for Unity's UnityEngine.GameObject (the engine can't be had here).
 using System;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -39,18 +38,13 @@ namespace UnityEngine
 
         public GameObject gameObject => this;
 
-        public string tag { get; set; } = "Untagged";
-
-        public int layer { get; set; }
-
-        public Scene scene => SceneManager.GetActiveScene();
-
         public bool activeSelf => active;
 
         /// <summary>False in prefabs: their components run no lifecycle.</summary>
-        public bool activeInHierarchy => active && !isPrefab && !destroyed && (transform.parent == null || transform.parent.go.activeInHierarchy);
+        public bool activeInHierarchy => ActiveChain && !transform.root.go.isPrefab;
 
-        public bool CompareTag(string tag) => this.tag == tag;
+        /// <summary>Active here and in every parent; prefabs count as active for component searches.</summary>
+        internal bool ActiveChain => active && !destroyed && (transform.parent == null || transform.parent.go.ActiveChain);
 
         public void SetActive(bool value)
         {
@@ -137,13 +131,14 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
-            Collect(this, includeInactive, list);
+            if (includeInactive || ActiveChain)
+                Collect(this, includeInactive, list);
             return list.ToArray();
         }
 
         private static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
         {
-            if (!includeInactive && !go.activeInHierarchy)
+            if (!includeInactive && !go.active)
                 return;
             foreach (var c in go.components)
                 if (c is T t && !c.destroyed)
@@ -162,19 +157,11 @@ namespace UnityEngine
         {
             var list = new List<T>();
             for (var t = transform; t != null; t = t.parent)
-                if (includeInactive || t.go.activeInHierarchy)
+                if (includeInactive || t.go.ActiveChain)
                     foreach (var c in t.go.components)
                         if (c is T x && !c.destroyed)
                             list.Add(x);
             return list.ToArray();
-        }
-
-        public static GameObject Find(string name)
-        {
-            foreach (var go in Engine.gameObjects)
-                if (go.name == name && go.activeInHierarchy)
-                    return go;
-            return null;
         }
     }
 }

@@ -8,13 +8,6 @@ namespace UnityEngine
     public enum HideFlags
     {
         None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
         HideAndDontSave = 61
     }
 
@@ -92,21 +85,6 @@ namespace UnityEngine
             if (go != null)
                 go.transform.root.gameObject.dontDestroyOnLoad = true;
         }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (var o in Engine.Live(typeof(T), false))
-                return (T)(Object)o;
-            return null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var list = new List<T>();
-            foreach (var o in Engine.Live(typeof(T), false))
-                list.Add((T)(Object)o);
-            return list.ToArray();
-        }
     }
 
     public class Component : Object
@@ -131,8 +109,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 
         public T GetComponentInParent<T>(bool includeInactive = false) => go.GetComponentInParent<T>(includeInactive);
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
     }
 
     public class Behaviour : Component
@@ -194,8 +170,6 @@ namespace UnityEngine
                 if (c.owner == this)
                     c.done = true;
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object

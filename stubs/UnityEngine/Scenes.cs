@@ -25,15 +25,10 @@ namespace UnityEngine
 
         public bool allowSceneActivation { get; set; } = true;
 
-        public int priority { get; set; }
-
-        public event Action<AsyncOperation> completed;
-
         internal void Complete()
         {
             progress = 1f;
             isDone = true;
-            completed?.Invoke(this);
         }
     }
 }
@@ -46,24 +41,17 @@ namespace UnityEngine.SceneManagement
         Additive
     }
 
-    public enum LocalPhysicsMode
-    {
-        None
-    }
-
     public struct LoadSceneParameters
     {
         public LoadSceneMode loadSceneMode;
-        public LocalPhysicsMode localPhysicsMode;
 
         public LoadSceneParameters(LoadSceneMode mode)
         {
             loadSceneMode = mode;
-            localPhysicsMode = LocalPhysicsMode.None;
         }
     }
 
-    public struct Scene : IEquatable<Scene>
+    public struct Scene
     {
         public Scene(string name, int buildIndex)
         {
@@ -74,20 +62,6 @@ namespace UnityEngine.SceneManagement
         public string name { get; }
 
         public int buildIndex { get; }
-
-        public bool isLoaded => IsValid();
-
-        public bool IsValid() => name != null;
-
-        public static bool operator ==(Scene a, Scene b) => a.Equals(b);
-
-        public static bool operator !=(Scene a, Scene b) => !a.Equals(b);
-
-        public bool Equals(Scene other) => name == other.name && buildIndex == other.buildIndex;
-
-        public override bool Equals(object obj) => obj is Scene s && Equals(s);
-
-        public override int GetHashCode() => HashCode.Combine(name, buildIndex);
     }
 
     /// <summary>
@@ -103,10 +77,6 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         public static event UnityAction<Scene> sceneUnloaded;
-
-        public static int sceneCount => 1;
-
-        public static int sceneCountInBuildSettings => scenes.Count;
 
         public static Scene GetActiveScene() => active;
 

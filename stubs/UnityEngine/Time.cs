@@ -52,24 +52,6 @@ namespace UnityEngine
         public override bool keepWaiting => Time.realtimeSinceStartup < until;
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate) => this.predicate = predicate;
-
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate) => this.predicate = predicate;
-
-        public override bool keepWaiting => predicate();
-    }
-
     /// <summary>A running routine: a stack of enumerators (nested IEnumerator yields) and what it waits for.</summary>
     public sealed class Coroutine : YieldInstruction
     {
@@ -135,60 +117,35 @@ namespace UnityEngine
         Delete = 127,
         UpArrow = 273, DownArrow, RightArrow, LeftArrow,
         F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-        Mouse0 = 323, Mouse1, Mouse2
+        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt
     }
 
     /// <summary>Reads what EngineHost set for the current frame.</summary>
     public static class Input
     {
         internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
-        internal static HashSet<KeyCode> pressedPending = new HashSet<KeyCode>();
         internal static HashSet<KeyCode> releasedPending = new HashSet<KeyCode>();
-        internal static HashSet<KeyCode> pressed = new HashSet<KeyCode>();
         internal static HashSet<KeyCode> released = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; internal set; }
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
 
-        public static bool GetKeyDown(KeyCode key) => pressed.Contains(key);
-
         public static bool GetKeyUp(KeyCode key) => released.Contains(key);
-
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
         internal static void NextFrame()
         {
-            pressed = pressedPending;
             released = releasedPending;
-            pressedPending = new HashSet<KeyCode>();
             releasedPending = new HashSet<KeyCode>();
         }
 
         internal static void Clear()
         {
             held.Clear();
-            pressedPending.Clear();
             releasedPending.Clear();
-            pressed.Clear();
             released.Clear();
             mousePosition = Vector3.zero;
         }
-    }
-
-    public enum RuntimePlatform
-    {
-        WindowsPlayer,
-        OSXPlayer,
-        LinuxPlayer,
-        WindowsEditor,
-        OSXEditor,
-        LinuxEditor
     }
 
     public static class Application
@@ -196,10 +153,6 @@ namespace UnityEngine
         private static string data;
 
         public static bool isPlaying { get; internal set; }
-
-        public static bool isEditor => false;
-
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 
         /// <summary>A writable folder of this run, under the temp folder.</summary>
         public static string dataPath
@@ -215,8 +168,6 @@ namespace UnityEngine
             }
         }
 
-        public static string persistentDataPath => dataPath;
-
         /// <summary>Ignored, as in the editor.</summary>
         public static void Quit() { }
     }
@@ -228,23 +179,7 @@ namespace UnityEngine
 
         public static void Log(object message, Object context) => Console.WriteLine(message);
 
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-
-        public static void LogWarning(object message, Object context) => LogWarning(message);
-
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
-
-        public static void LogError(object message, Object context) => LogError(message);
-
-        public static void LogException(Exception exception) => Console.Error.WriteLine(exception);
-
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-
-        public static void Assert(bool condition, object message = null)
-        {
-            if (!condition)
-                LogError("Assertion failed " + message);
-        }
     }
 
     public static class Screen
@@ -254,17 +189,8 @@ namespace UnityEngine
         public static int height { get; internal set; } = 1080;
     }
 
-    public enum CursorLockMode
-    {
-        None,
-        Locked,
-        Confined
-    }
-
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
-
-        public static CursorLockMode lockState { get; set; }
     }
 }

@@ -61,19 +61,7 @@ namespace UnityEngine
             set => rotation = Quaternion.Euler(value);
         }
 
-        public Vector3 localEulerAngles
-        {
-            get => localRot.eulerAngles;
-            set => localRot = Quaternion.Euler(value);
-        }
-
         public Vector3 lossyScale => parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
-
-        public Vector3 right => rotation * Vector3.right;
-
-        public Vector3 up => rotation * Vector3.up;
-
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Transform parent
         {
@@ -125,14 +113,6 @@ namespace UnityEngine
 
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
-        public bool IsChildOf(Transform parent)
-        {
-            for (var t = this; t != null; t = t.parentTransform)
-                if (t == parent)
-                    return true;
-            return false;
-        }
-
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
             var q = Quaternion.Euler(eulers);
@@ -150,18 +130,12 @@ namespace UnityEngine
             return parentTransform == null ? q : parentTransform.TransformPoint(q);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
-
         public Vector3 InverseTransformPoint(Vector3 point)
         {
             var q = parentTransform == null ? point : parentTransform.InverseTransformPoint(point);
             var v = Quaternion.Inverse(localRot) * (q - localPosition);
             return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
         }
-
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
 
         /// <summary>Enumerates a snapshot of the children in sibling order.</summary>
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
@@ -247,16 +221,6 @@ namespace UnityEngine
             set => m_AnchoredPosition = value;
         }
 
-        public Vector3 anchoredPosition3D
-        {
-            get => new Vector3(m_AnchoredPosition.x, m_AnchoredPosition.y, z);
-            set
-            {
-                m_AnchoredPosition = value;
-                z = value.z;
-            }
-        }
-
         /// <summary>In local space around the pivot; its size is the anchors' share of the parent rect plus sizeDelta.</summary>
         public Rect rect
         {
@@ -270,18 +234,11 @@ namespace UnityEngine
 
         public void GetWorldCorners(Vector3[] fourCornersArray)
         {
-            GetLocalCorners(fourCornersArray);
-            for (var i = 0; i < 4; i++)
-                fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
-        }
-
-        public void GetLocalCorners(Vector3[] fourCornersArray)
-        {
             var r = rect;
-            fourCornersArray[0] = new Vector3(r.xMin, r.yMin);
-            fourCornersArray[1] = new Vector3(r.xMin, r.yMax);
-            fourCornersArray[2] = new Vector3(r.xMax, r.yMax);
-            fourCornersArray[3] = new Vector3(r.xMax, r.yMin);
+            fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin));
+            fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
+            fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
+            fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
         }
 
         private Rect ParentRect => parent is RectTransform rt ? rt.rect : default;
@@ -291,8 +248,8 @@ namespace UnityEngine
             get
             {
                 var p = ParentRect;
-                return new Vector2(p.x + p.width * Mathf.LerpUnclamped(m_AnchorMin.x, m_AnchorMax.x, m_Pivot.x),
-                    p.y + p.height * Mathf.LerpUnclamped(m_AnchorMin.y, m_AnchorMax.y, m_Pivot.y));
+                return new Vector2(p.x + p.width * (m_AnchorMin.x + (m_AnchorMax.x - m_AnchorMin.x) * m_Pivot.x),
+                    p.y + p.height * (m_AnchorMin.y + (m_AnchorMax.y - m_AnchorMin.y) * m_Pivot.y));
             }
         }
 
@@ -331,9 +288,6 @@ namespace UnityEngine
             localPoint = rect.InverseTransformPoint(cam == null ? (Vector3)screenPoint : cam.ScreenToWorldPoint(screenPoint));
             return true;
         }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam = null)
-            => ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out var p) && rect.rect.Contains(p);
     }
 
     public class Camera : Behaviour
@@ -351,8 +305,6 @@ namespace UnityEngine
         }
 
         [SerializeField] private bool m_Orthographic;
-        [SerializeField] private float m_OrthographicSize = 5f;
-        [SerializeField] private float m_FieldOfView = 60f;
 
         public bool orthographic
         {
@@ -360,21 +312,7 @@ namespace UnityEngine
             set => m_Orthographic = value;
         }
 
-        public float orthographicSize
-        {
-            get => m_OrthographicSize;
-            set => m_OrthographicSize = value;
-        }
-
-        public float fieldOfView
-        {
-            get => m_FieldOfView;
-            set => m_FieldOfView = value;
-        }
-
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-
-        public float aspect => (float)Screen.width / Screen.height;
 
         public Vector3 WorldToScreenPoint(Vector3 position) => position;
 

@@ -55,6 +55,7 @@ namespace Infections.Chart
         
         private void Awake()
         {
+            gameSettings = GameSettings.Instance;
             ChangeMaxChartValue(minMaxChartValue);
             DisplayedMaxChartValue = maxChartValue.Value;
         }

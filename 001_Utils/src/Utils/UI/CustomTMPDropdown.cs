@@ -183,7 +183,7 @@ namespace Utils.UI
                     item = new Item
                     {
                         toggle = newItem,
-                        textMesh = newItem.GetComponentInChildren<TextMeshProUGUI>()
+                        textMesh = newItem.GetComponentInChildren<TextMeshProUGUI>(true)
                     };
                     items.Add(item);
                     // Copies the loop variable so each listener keeps its own index.
