@@ -1,4 +1,5 @@
 using System.Linq;
+using DeskObjects;
 using DeskObjects.Phone;
 using DeskObjects.Textbook;
 using Mail;
@@ -98,6 +99,12 @@ namespace Tests
             Assert.True(minimized.activeSelf);
             Assert.Equal(new Vector3(0.2f, 0.2f, 1f), maximized.transform.localScale);
             Assert.Equal(new Vector3(50f, 0f, 0f), maximized.transform.localPosition);
+
+            bubbleOpen.Value = true;
+            ScalableDeskObject.LastScalable.Scale();
+            Assert.False(bubbleOpen.Value);
+            bubbleOpen.Value = true;
+            Assert.Same(bubble, ScalableDeskObject.LastScalable);
         }
 
         [Fact]

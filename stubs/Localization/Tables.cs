@@ -31,14 +31,13 @@ namespace UnityEngine.Localization.Tables
     {
         private readonly Dictionary<string, StringTableEntry> entries = new Dictionary<string, StringTableEntry>();
 
-        public StringTableEntry AddEntry(string key, string localized) => entries[key] = new StringTableEntry { Key = key, Value = localized };
+        public StringTableEntry AddEntry(string key, string localized) => entries[key] = new StringTableEntry { Value = localized };
 
         public StringTableEntry GetEntry(string key) => key != null && entries.TryGetValue(key, out var entry) ? entry : null;
     }
 
     public class StringTableEntry
     {
-        public string Key { get; set; }
         public string Value { get; set; }
     }
 }

@@ -20,7 +20,6 @@ namespace TMPro
 
     public enum TextOverflowModes
     {
-        Overflow = 0,
         Page = 5
     }
 
@@ -52,9 +51,9 @@ namespace TMPro
 
         public FontStyles fontStyle { get => m_fontStyle; set => m_fontStyle = value; }
         public TextOverflowModes overflowMode { get => m_overflowMode; set => m_overflowMode = value; }
-        public int pageToDisplay { get => m_pageToDisplay; set => m_pageToDisplay = value; }
-        public int maxVisibleCharacters { get => m_maxVisibleCharacters; set => m_maxVisibleCharacters = value; }
-        public int maxVisibleLines { get => m_maxVisibleLines; set => m_maxVisibleLines = value; }
+        public int pageToDisplay => m_pageToDisplay;
+        public int maxVisibleCharacters => m_maxVisibleCharacters;
+        public int maxVisibleLines => m_maxVisibleLines;
 
         /// Laid out again whenever the text, the overflow mode or the rect changed.
         public TMP_TextInfo textInfo

@@ -11,9 +11,9 @@ namespace UnityEngine
 
     public class GUIContent
     {
-        public string text;
-
-        public GUIContent(string text) => this.text = text;
+        public GUIContent(string text)
+        {
+        }
     }
 
     /// <summary>Returns the assets EngineHost.AddResource placed under a path.</summary>
@@ -61,8 +61,6 @@ namespace UnityEngine
                 info.CreateObject = () => Serializer.New(info.Type);
         }
 
-        public static string ToJson(object obj) => ToJson(obj, false);
-
         public static string ToJson(object obj, bool prettyPrint)
             => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? Pretty : Compact);
 
@@ -73,36 +71,18 @@ namespace UnityEngine
     }
 
     /// <summary>A device: nothing sounds; EngineHost.Played records what was played.</summary>
-    public class AudioClip : Object
-    {
-        public float length { get; set; }
-    }
+    public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
-        [SerializeField] private AudioClip m_Clip;
         [SerializeField] private float m_Volume = 1f;
         [SerializeField] private Audio.AudioMixerGroup m_Output;
-
-        public AudioClip clip
-        {
-            get => m_Clip;
-            set => m_Clip = value;
-        }
-
-        public float volume
-        {
-            get => m_Volume;
-            set => m_Volume = value;
-        }
 
         public Audio.AudioMixerGroup outputAudioMixerGroup
         {
             get => m_Output;
             set => m_Output = value;
         }
-
-        public void Play() => EngineHost.Played.Add((m_Clip, m_Volume, m_Output));
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) => EngineHost.Played.Add((clip, m_Volume * volumeScale, m_Output));
     }

@@ -247,7 +247,6 @@ namespace UnityEngine
         internal static void Frame(float deltaTime)
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.scaledTime += Time.deltaTime;
             Time.realTime += deltaTime;

@@ -66,7 +66,6 @@ namespace UnityEngine
             Time.scaledTime = 0;
             Time.realTime = 0;
             Time.deltaTime = 0f;
-            Time.unscaledDeltaTime = 0f;
             Time.timeScale = 1f;
             Time.frameCount = 0;
             Screen.width = 1920;

@@ -37,18 +37,12 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     public struct LoadSceneParameters
     {
         public LoadSceneMode loadSceneMode;
-
-        public LoadSceneParameters(LoadSceneMode mode)
-        {
-            loadSceneMode = mode;
-        }
     }
 
     public struct Scene
@@ -77,8 +71,6 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         public static event UnityAction<Scene> sceneUnloaded;
-
-        public static Scene GetActiveScene() => active;
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Request(Find(sceneName), mode, true);
 

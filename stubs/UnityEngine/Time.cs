@@ -15,8 +15,6 @@ namespace UnityEngine
         public static float time => (float)scaledTime;
         public static double timeAsDouble => scaledTime;
         public static float deltaTime { get; internal set; }
-        public static float unscaledTime => (float)realTime;
-        public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup => (float)realTime;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
@@ -107,17 +105,8 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
-        Escape = 27,
-        Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt
+        D = 100,
+        RightShift = 303, LeftShift
     }
 
     /// <summary>Reads what EngineHost set for the current frame.</summary>
@@ -176,8 +165,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-
-        public static void Log(object message, Object context) => Console.WriteLine(message);
 
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
     }

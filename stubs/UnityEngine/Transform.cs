@@ -6,8 +6,7 @@ namespace UnityEngine
 {
     public enum Space
     {
-        World,
-        Self
+        Self = 1
     }
 
     /// <summary>Local position, rotation and scale under a parent; world values are composed up the hierarchy.</summary>
@@ -31,12 +30,6 @@ namespace UnityEngine
 
         internal virtual void SetLocalPosition(Vector3 value) => localPos = value;
 
-        public Quaternion localRotation
-        {
-            get => localRot;
-            set => localRot = value;
-        }
-
         public Vector3 localScale
         {
             get => localScl;
@@ -55,19 +48,11 @@ namespace UnityEngine
             set => localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
         }
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
+        public Vector3 eulerAngles => rotation.eulerAngles;
 
         public Vector3 lossyScale => parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
 
-        public Transform parent
-        {
-            get => parentTransform;
-            set => SetParent(value, true);
-        }
+        public Transform parent => parentTransform;
 
         public Transform root => parentTransform == null ? this : parentTransform.root;
 

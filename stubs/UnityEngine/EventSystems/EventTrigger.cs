@@ -41,11 +41,7 @@ namespace UnityEngine.EventSystems
 
         [SerializeField] private List<Entry> entries = new();
 
-        public List<Entry> triggers
-        {
-            get => entries;
-            set => entries = value;
-        }
+        public List<Entry> triggers => entries;
 
         private void Execute(EventTriggerType id, BaseEventData eventData)
         {

@@ -28,13 +28,9 @@ namespace UnityEngine.Events
 
         public int GetPersistentEventCount() => persistentCalls.Count;
 
-        public void RemoveAllListeners() => runtimeCalls.Clear();
-
         internal void AddPersistent(Delegate call) => persistentCalls.Add(new PersistentCall { call = call });
 
         protected void AddCall(Delegate call) => runtimeCalls.Add(call);
-
-        protected void RemoveCall(Delegate call) => runtimeCalls.RemoveAll(d => d.Equals(call));
 
         /// <summary>
         /// Persistent listeners run first, then runtime ones, from a snapshot taken before the
@@ -68,8 +64,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) => AddCall(call);
 
-        public void RemoveListener(UnityAction call) => RemoveCall(call);
-
         public void Invoke() => InvokeCalls(Array.Empty<object>());
     }
 
@@ -77,8 +71,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => AddCall(call);
-
-        public void RemoveListener(UnityAction<T0> call) => RemoveCall(call);
 
         public void Invoke(T0 arg0) => InvokeCalls(new object[] { arg0 });
     }

@@ -66,21 +66,9 @@ namespace UnityEngine.UI
             }
         }
 
-        public ColorBlock colors
-        {
-            get => colorBlock;
-            set
-            {
-                colorBlock = value;
-                EvaluateAndTransition();
-            }
-        }
+        public ColorBlock colors => colorBlock;
 
-        public Image image
-        {
-            get => targetGraphic as Image;
-            set => targetGraphic = value;
-        }
+        public Image image => targetGraphic as Image;
 
         protected SelectionState currentSelectionState
         {

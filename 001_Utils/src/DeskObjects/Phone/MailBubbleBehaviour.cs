@@ -133,14 +133,15 @@ namespace DeskObjects.Phone
         }
 
         /// <summary>
-        /// Called by another object's Open through LastScalable. It only closes if open, and it
-        /// clears the slot so the next Open does not call back here.
+        /// Called by another object's Open through LastScalable. It only closes if open, through
+        /// the shared bool so the next open is seen as a change, and it clears the slot so the next
+        /// Open does not call back here.
         /// </summary>
         public void Scale()
         {
             if (isOpen.Value)
             {
-                Close();
+                isOpen.Value = false;
                 ScalableDeskObject.LastScalable = null;
             }
         }

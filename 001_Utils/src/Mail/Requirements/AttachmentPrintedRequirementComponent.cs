@@ -35,7 +35,7 @@ namespace Mail.Requirements
         
         public override string ToString()
         {
-            return mail == null ? "Mail not set" : mail.name + " seen";
+            return mail == null ? "Mail not set" : mail.name + " printed";
         }
         
         public override bool NeedsBrackets() { return false; }
