@@ -150,7 +150,7 @@ namespace UnityEngine
             {
                 if (data == null)
                 {
-                    data = Path.Combine(Path.GetTempPath(), "unity-standin-" + Environment.ProcessId, "Assets");
+                    data = Path.Combine(Path.GetTempPath(), "unity-standin-" + Guid.NewGuid().ToString("N"), "Assets");
                     Directory.CreateDirectory(data);
                 }
                 return data;
