@@ -256,6 +256,27 @@ namespace Tests
             Assert.False(bubbleOpen.Value);
         }
 
+        [Fact]
+        public void ASlotRestoredWhenTheReplyIsReopenedKeepsItsClueDeletableAndQuietOnRejection()
+        {
+            Cursor();
+            var display = Display();
+            var mail = Open(display, Answer("Re: Well", new[] { new[] { anna, bob } }, "Who?"));
+            Drop(anna, Slots(display)[0]);
+            selected.Value = MailScene.Mail(settings, "Farm");
+            selected.Value = mail;
+            showReply.Value = true;
+            Frames();
+            var slots = Slots(display);
+            Assert.Equal("anna", Get<TextMeshProUGUI>(slots[0], "text").text);
+            Assert.True(Get<Button>(slots[0], "deleteButton").interactable);
+
+            rejected.Dispatch();
+            Frames(5);
+            Assert.Equal(Color.white, Background(slots[0]).color);
+            Assert.NotEqual(Color.white, Background(slots[1]).color);
+        }
+
         [Theory]
         [InlineData(null, null, null, false, AnswerQuality.POOR)]
         [InlineData("anna", "bob", null, false, AnswerQuality.AVERAGE)]

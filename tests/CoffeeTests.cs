@@ -67,6 +67,22 @@ namespace Tests
             Assert.Equal(0.75f, surface.transform.localScale.x, 2);
         }
 
+        [Fact]
+        public void LabelShowsTheCupsAsSoonAsItIsBound()
+        {
+            counter.Value = 3;
+            max.Value = 3;
+            var go = Inactive("Text");
+            var text = go.AddComponent<TextMeshProUGUI>();
+            var coffeeText = Add<CoffeeText>(go, "group", go.AddComponent<CanvasGroup>());
+            Wire(coffeeText, "currentFillAmount", counter);
+            Wire(coffeeText, "maxFillAmount", max);
+
+            go.SetActive(true);
+
+            Assert.Equal("3/3", text.text);
+        }
+
         [Theory]
         [InlineData(false, true, false, 4, 4)]
         [InlineData(true, false, false, 4, 4)]

@@ -31,6 +31,22 @@ namespace Tests
 
         private Inbox Inbox(params IncomingMail[] startMails) => MailScene.Inbox(settings, selected, bubbleOpen, Asset<EventVar>(), startMails);
 
+        /// <summary>The bubble, its large part 100 above and its small part 50 beside it.</summary>
+        private MailBubbleBehaviour Bubble()
+        {
+            var go = Inactive("Bubble");
+            var minimized = MailScene.Child(go, "Minimized");
+            var maximized = MailScene.Child(go, "Maximized");
+            minimized.transform.localPosition = new Vector3(50f, 0f, 0f);
+            maximized.transform.localPosition = new Vector3(0f, 100f, 0f);
+            var bubble = Add<MailBubbleBehaviour>(go, "minimizedBubble", minimized, "maximizedBubble", maximized,
+                "minSizeScale", new Vector3(0.2f, 0.2f, 1f), "growthAnimation", AnimationCurve.Linear(0, 0, 1, 1));
+            Wire(bubble, "isOpen", bubbleOpen);
+            go.SetActive(true);
+            Frames();
+            return bubble;
+        }
+
         [Fact]
         public void DisplayShowsTheSelectedMailInTheSelectedLocaleAndMarksItSeen()
         {
@@ -73,16 +89,9 @@ namespace Tests
         [Fact]
         public void MailBubbleGrowsWhenOpenedAndShrinksBackWhenClosed()
         {
-            var go = Inactive("Bubble");
-            var minimized = MailScene.Child(go, "Minimized");
-            var maximized = MailScene.Child(go, "Maximized");
-            minimized.transform.localPosition = new Vector3(50f, 0f, 0f);
-            maximized.transform.localPosition = new Vector3(0f, 100f, 0f);
-            var bubble = Add<MailBubbleBehaviour>(go, "minimizedBubble", minimized, "maximizedBubble", maximized,
-                "minSizeScale", new Vector3(0.2f, 0.2f, 1f), "growthAnimation", AnimationCurve.Linear(0, 0, 1, 1));
-            Wire(bubble, "isOpen", bubbleOpen);
-            go.SetActive(true);
-            Frames();
+            var bubble = Bubble();
+            var minimized = Get<GameObject>(bubble, "minimizedBubble");
+            var maximized = Get<GameObject>(bubble, "maximizedBubble");
             Assert.False(maximized.activeSelf);
 
             bubbleOpen.Value = true;
@@ -105,6 +114,46 @@ namespace Tests
             Assert.False(bubbleOpen.Value);
             bubbleOpen.Value = true;
             Assert.Same(bubble, ScalableDeskObject.LastScalable);
+        }
+
+        [Fact]
+        public void ARowOpensClosesAndOpensTheBubbleAgainWhichItsNextClickCloses()
+        {
+            var mail = MailScene.Mail(settings, "Well");
+            var inbox = Inbox(mail);
+            var maximized = Get<GameObject>(Bubble(), "maximizedBubble");
+            Frames();
+            var row = MailScene.EntryOf(inbox, mail);
+
+            Send<IPointerClickHandler>(row, h => h.OnPointerClick(Pointer()));
+            Send<IPointerClickHandler>(row, h => h.OnPointerClick(Pointer()));
+            Run(0.8f);
+            Send<IPointerClickHandler>(row, h => h.OnPointerClick(Pointer()));
+            Assert.True(bubbleOpen.Value);
+            Assert.True(maximized.activeSelf);
+
+            Send<IPointerClickHandler>(row, h => h.OnPointerClick(Pointer()));
+            Run(0.8f);
+            Assert.False(maximized.activeSelf);
+        }
+
+        [Fact]
+        public void AttachmentHighlightChecksTheMailSelectedWhileTheBubbleWasClosed()
+        {
+            var go = Inactive("Maximized");
+            var circle = MailScene.Child<Image>(go, "Circle");
+            circle.gameObject.SetActive(false);
+            var highlight = Add<AttachmentButtonHighlight>(go, "circle", circle, "attachmentButton", MailScene.Child<RectTransform>(go, "Print"));
+            Wire(highlight, "selectedMail", selected);
+            go.SetActive(true);
+            go.SetActive(false);
+
+            selected.Value = MailScene.Mail(settings, "Well", "hasAttachment", true);
+            go.SetActive(true);
+
+            Assert.True(circle.gameObject.activeSelf);
+            Run(1f);
+            Assert.False(circle.gameObject.activeSelf);
         }
 
         [Fact]

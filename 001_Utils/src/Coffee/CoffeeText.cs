@@ -45,7 +45,7 @@ namespace Coffee
 			// Max uses a different call mode than the current count, so text also refreshes when
 			// the max is rebound.
 			maxFillAmount.AutoBindListener(UpdateText, ScriptableVarUtils.AutoBindingMode.AWAKE_DESTROY,
-				ScriptableVarUtils.CallMode.ON_ENABLE);
+				ScriptableVarUtils.CallMode.ON_BIND_AND_ON_ENABLE);
 		}
 
 		private void UpdateText()

@@ -63,7 +63,6 @@ namespace Mail
         {
             // Bound for enable/disable so only active slots react to a rejected answer.
             onAnswerRejected.AutoBindListener(OnAnswerRejected, ScriptableVarUtils.AutoBindingMode.ENABLE_DISABLE);
-            deleteButton.interactable = false;
         }
 
         /// <summary>
@@ -87,6 +86,7 @@ namespace Mail
             // Captured before CreateTweens, because the error tween fades back to this colour.
             defaultBackgroundColor = background.color;
             CreateTweens();
+            deleteButton.interactable = false;
             // Restores a previously cached choice when the slot is rebuilt for the same mail.
             if (Answer.GetCachedAnswer(this.answerIndex, this.evidenceIndex, out SO.EvidenceData evidence))
             {

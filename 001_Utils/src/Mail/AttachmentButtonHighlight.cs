@@ -46,8 +46,9 @@ namespace Mail
                 .SetLoops(-1)
                 .SetAutoKill(false)
                 .Pause();
-            // Invoked on bind so a mail already selected is checked at once.
-            selectedMail.AutoBindListener(OnMailChanged, ScriptableVarUtils.AutoBindingMode.ENABLE_DISABLE, ScriptableVarUtils.CallMode.ON_BIND);
+            // Invoked on bind and on each enable, so a mail selected while the bubble was closed is
+            // checked when it opens.
+            selectedMail.AutoBindListener(OnMailChanged, ScriptableVarUtils.AutoBindingMode.ENABLE_DISABLE, ScriptableVarUtils.CallMode.ON_BIND_AND_ON_ENABLE);
         }
 
         private void OnMailChanged()

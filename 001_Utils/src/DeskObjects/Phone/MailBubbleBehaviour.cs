@@ -67,7 +67,11 @@ namespace DeskObjects.Phone
         private void Open()
         {
             // Collapse the previously enlarged object before this one takes the LastScalable slot.
-            ScalableDeskObject.LastScalable?.Scale();
+            // The bubble itself may still hold the slot after its own close; it is not collapsed.
+            if (ScalableDeskObject.LastScalable != this)
+            {
+                ScalableDeskObject.LastScalable?.Scale();
+            }
             ScalableDeskObject.LastScalable = this;
             
             // Stopping running coroutines keeps a half-finished close or open from fighting the
