@@ -29,7 +29,7 @@ namespace Tests
         /// A canvas with the cursor, the notebook (no pages) and an opened page holding the text and
         /// its link counter; the cursor exposes a link after 1 s.
         /// </summary>
-        private void BuildScene(bool autoCollect = false)
+        private void BuildScene(bool autoCollect = false, string body = "Look at <link=\"1\">the well</link> and <link=\"2\">the farm</link>.")
         {
             Asset<GameSettings>("isDebugModeActive", Asset<BoolVar>("runtimeValue", autoCollect), "autoCollectEvidences", Asset<BoolVar>("runtimeValue", autoCollect));
             var category = Asset<CategoryType>("color", new Color(1f, 0f, 0f));
@@ -59,7 +59,7 @@ namespace Tests
             Wire(book, "changeCameraToOrtho", bookOpened);
 
             text = Child<EvidenceText>(page.transform);
-            text.text = "Look at <link=\"1\">the well</link> and <link=\"2\">the farm</link>.";
+            text.text = body;
             Set(text, "evidenceContainer", container);
             Wire(text, "onEvidenceExposed", Asset<EventVar>());
             Wire(text, "onAllEvidencesExposed", Asset<EventVar>());
@@ -123,6 +123,21 @@ namespace Tests
             Assert.Equal("2 / 2", counter.text);
             Assert.Equal((1, 1), (exposed, allExposed));
             Assert.False(text.raycastTarget);
+        }
+
+        [Fact]
+        public void ALinkWithoutANumberIsNoClueForTheCounterOrTheHover()
+        {
+            BuildScene(body: "Most patients ate <link=\"1\">raw sprouts</link>.\nSee <link=\"glossary\">EHEC</link>.");
+            EngineHost.MousePosition = OnLink(1);
+            Send<IPointerEnterHandler>(text, h => h.OnPointerEnter(Pointer()));
+            Frames(2);
+            Assert.Null(CustomCursor.CurrentHoveredEvidence);
+
+            EngineHost.MousePosition = OnLink(0);
+            Run(1.1f);
+            Assert.Equal("1 / 1", counter.text);
+            Assert.Equal((0, 1), (exposed, allExposed));
         }
 
         [Fact]

@@ -165,5 +165,22 @@ namespace Tests
             Assert.Equal(new[] { 12, 14 }, columns.Select(c => c.MaxValue));
             Assert.Equal(new[] { false, true }, columns.Select(c => Legend(Bars(c)[0]).activeSelf));
         }
+
+        [Fact]
+        public void ADayOfZerosAddsAnEmptyColumnThatCountsAsZeroWhenTheOldestIsDropped()
+        {
+            var chart = Chart(2, true, out var max);
+            chart.gameObject.SetActive(true);
+            chart.AddColumn(40, 6, 1, 0);
+            Run(0.5f);
+            chart.AddColumn(0, 0, 0, 0);
+            Run(0.5f);
+
+            chart.AddColumn(12, 0, 0, 0);
+            Run(0.5f);
+
+            Assert.Equal(12, max.Value);
+            Assert.Equal(new[] { 0, 12 }, chart.GetComponentsInChildren<InfectionChartColumn>().Select(c => c.MaxValue));
+        }
     }
 }

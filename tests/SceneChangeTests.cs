@@ -52,6 +52,20 @@ namespace Tests
         }
 
         [Fact]
+        public void AsyncLoadByNameReplacesTheSceneWithTheNamedOne()
+        {
+            var built = 0;
+            EngineHost.RegisterScene("Menu", () => built++);
+            var loader = Spawn<LoadScene>();
+
+            loader.LoadSceneAsync("Menu");
+            Frames(3);
+
+            Assert.Equal(1, built);
+            Assert.True(loader == null);
+        }
+
+        [Fact]
         public void VarsThatDoNotResetOnSceneChangeTakeTheDefaultOnceWhenEnabled()
         {
             var (score, items) = Vars(false);

@@ -77,8 +77,8 @@ namespace DeskObjects.EvidenceText
                 }
             }
 
-            var max = textInfo.linkCount;
-            // The total comes from linkCount, which includes any links skipped above.
+            // The total counts only the links taken above, not the skipped ones.
+            var max = openLinksInText.Count;
             linkCounter.AddToMax(max);
             isInitialized = true;
         }
@@ -203,7 +203,11 @@ namespace DeskObjects.EvidenceText
 
             lastIndex = linkIndex;
 
-            var id = GetLinkId(linkIndex);
+            // A link whose ID is not an integer is no clue, as in InitializeEvidencesInText.
+            if (!int.TryParse(textInfo.linkInfo[linkIndex].GetLinkID(), out var id))
+            {
+                return;
+            }
 
             // Once a clue is armed on the cursor, other links are ignored until it is cleared.
             if (CustomCursor.CurrentHoveredEvidence != null)

@@ -15,9 +15,9 @@ namespace Infections.Chart
 
         public float MaxHeight => rectTransform.rect.height;
         /// <summary>
-        /// Throws when the column holds no bars.
+        /// A column without bars, from a day whose numbers were all 0, counts as 0.
         /// </summary>
-        public int MaxValue => bars.Max(x => x.Value);
+        public int MaxValue => bars.Count == 0 ? 0 : bars.Max(x => x.Value);
 
         private void Awake() => rectTransform = GetComponent<RectTransform>();
 

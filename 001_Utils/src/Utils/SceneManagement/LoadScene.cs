@@ -24,6 +24,7 @@ namespace Utils.SceneManagement
 
         public void LoadSceneAsync(string sceneName)
         {
+            StartSceneLoading(sceneName);
         }
 
         public void StartSceneLoading(string sceneName)
