@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -21,6 +22,8 @@ namespace Tests
         {
             EngineHost.Reset();
             LocalizationSettings.Reset();
+            // GameSettings sets the process-wide culture; a test without it starts from the invariant one.
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             ClearGameStatics();
             EngineHost.Start();
         }

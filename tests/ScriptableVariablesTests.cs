@@ -153,6 +153,26 @@ namespace Tests
         }
 
         [Fact]
+        public void UnityEventData_OnEnableOfAPanelTheSceneHoldsInactiveIsCalledWhenThePanelFirstOpens()
+        {
+            var score = Asset<IntVar>("runtimeValue", 7);
+            var scene = Inactive("Scene");
+            var listener = Add<IntListener>(Inactive("Panel", scene.transform));
+            Wire(listener, "intReader", score);
+            var heard = new List<int>();
+            var changed = new IntEvent();
+            changed.AddListener(heard.Add);
+            Set(Get<IntReader>(listener, "intReader"), "unityEvents", new[] { changed }, "unityEventData",
+                new[] { new UnityEventData { useUnityEvent = true, bindingMode = AutoBindingMode.ENABLE_DISABLE, callMode = CallMode.ON_ENABLE } });
+            scene.SetActive(true);
+            Assert.Empty(heard);
+
+            listener.gameObject.SetActive(true);
+
+            Assert.Equal(new[] { 7 }, heard);
+        }
+
+        [Fact]
         public void UnityEventData_BindsTheReadersDecreasedAndIncreasedEventsUntilItsObjectIsDestroyed()
         {
             var coffee = Asset<IntVar>("runtimeValue", 4);
@@ -267,10 +287,12 @@ namespace Tests
             Assert.Equal(new[] { below, below, equal, equal, above, above }, results);
         }
 
-        [Fact]
-        public void SettingVectorVars_ReadBackWhatTheyWroteUnderTheGameCulture()
+        [Theory]
+        [InlineData("en-GB")]
+        [InlineData("de-DE")]
+        public void SettingVectorVars_ReadBackWhatTheyWroteUnderTheGameCulture(string cultureId)
         {
-            Asset<GameSettings>();
+            Asset<GameSettings>("cultureId", cultureId);
             var position = Asset<Vector2Var>();
             var rotation = Asset<Vector3Var>();
             var setting2 = Asset<SettingVector2VarComponent>("ownerVar", position, "defaultValue", new Vector2(1.5f, -2.25f), "resetOnSceneChange", false);

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
@@ -63,15 +64,22 @@ namespace UnityEngine
                 Deactivate(go);
         }
 
-        /// <summary>Fields the host set are completed and OnAfterDeserialize runs for every component first, then Awake and OnEnable component by component.</summary>
+        /// <summary>
+        /// Fields the host set are completed and OnAfterDeserialize runs first for every component beneath go, inactive
+        /// ones included, as a scene load does; then Awake and OnEnable component by component for the active ones.
+        /// </summary>
         internal static void Activate(GameObject go, Component only)
         {
             var list = new List<Component>();
+            var all = new List<GameObject>();
             if (only != null)
                 list.Add(only);
             else
+            {
                 CollectActive(go, list);
-            foreach (var c in list)
+                CollectAll(go, all);
+            }
+            foreach (var c in only != null ? list : all.SelectMany(g => g.components).ToList())
             {
                 if (c.deserialized)
                     continue;
