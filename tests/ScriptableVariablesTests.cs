@@ -34,13 +34,17 @@ namespace Tests
             setting.GetType().GetMethod("OnEnable").Invoke(setting, null);
         }
 
-        [Fact]
-        public void ClampDecorator_PinsTheValueAndRaisesBoundaryEventsOnEntryAndExit()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ClampDecorator_PinsTheValueAndRaisesBoundaryEventsOnEntryAndExit(bool floats)
         {
             var events = new[] { Asset<EventVar>(), Asset<EventVar>(), Asset<EventVar>() };
-            var clamp = Asset<IntClampDecorator>("minValue", Asset<NumberIntComponent>("number", 0), "maxValue", Asset<NumberIntComponent>("number", 10),
-                "onMaxValueReached", events[0], "onNoLongerAtMaxValue", events[1], "onMinValueReached", events[2]);
-            var health = Asset<IntVar>("runtimeValue", 5, "decorators", new List<BaseDecorator> { clamp });
+            var bounds = new object[] { "minValue", Asset<NumberIntComponent>("number", 0), "maxValue", Asset<NumberIntComponent>("number", 10),
+                "onMaxValueReached", events[0], "onNoLongerAtMaxValue", events[1], "onMinValueReached", events[2] };
+            BaseDecorator clamp = floats ? Asset<FloatClampDecorator>(bounds) : Asset<IntClampDecorator>(bounds);
+            var health = floats ? null : Asset<IntVar>("runtimeValue", 5, "decorators", new List<BaseDecorator> { clamp });
+            var speed = floats ? Asset<FloatVar>("runtimeValue", 5f, "decorators", new List<BaseDecorator> { clamp }) : null;
             var log = new List<string>();
             var names = new[] { "max", "left max", "min" };
             for (var i = 0; i < events.Length; i++)
@@ -50,14 +54,17 @@ namespace Tests
             }
 
             var values = new List<int>();
-            foreach (var value in new[] { 12, 15, 7, -3 })
+            foreach (var value in new[] { 12, 15, 7, -3, 12, -3, 12 })
             {
-                health.Value = value;
-                values.Add(health.Value);
+                if (floats)
+                    speed.Value = value;
+                else
+                    health.Value = value;
+                values.Add(floats ? (int)speed.Value : health.Value);
             }
 
-            Assert.Equal(new[] { 10, 10, 7, 0 }, values);
-            Assert.Equal(new[] { "max", "left max", "min" }, log);
+            Assert.Equal(new[] { 10, 10, 7, 0, 10, 0, 10 }, values);
+            Assert.Equal(new[] { "max", "left max", "min", "max", "left max", "min", "max" }, log);
         }
 
         [Fact]
@@ -131,25 +138,58 @@ namespace Tests
         }
 
         [Fact]
-        public void SettingIntVar_WritesItsDefaultToSettingsDataAndReadsItBack()
+        public void CompareRequirement_TextShowsASourceThatIsNotSetYet()
+        {
+            var coffee = Asset<IntVar>();
+            coffee.name = "Int_Coffee";
+            var compare = Asset<CompareRequirementComponent>("numericComponentOne", Asset<VarIntComponent>("var", coffee), "compareOption", CompareOption.GREATER_EQUAL);
+            var all = Asset<CollectionRequirementComponent>("requirements", new List<RequirementComponent> { compare });
+
+            Assert.Equal("Coffee " + CompareOptionToString(CompareOption.GREATER_EQUAL) + " Not set", all.ToString());
+        }
+
+        [Fact]
+        public void ConditionalFloatVar_DividesIntSourcesAndTakesTheFloatPathForAZeroDivisor()
+        {
+            var cups = Asset<IntVar>("runtimeValue", 2);
+            var perCup = Asset<FloatVar>();
+            Asset<ConditionalFloatVarComponent>("ownerVar", perCup, "numericComponentOne", Asset<NumberIntComponent>("number", 7),
+                "arithmeticOperation", ArithmeticOperation.DIVIDE, "numericComponentTwo", Asset<VarIntComponent>("var", cups));
+            EngineHost.RegisterScene("Desk", () => { });
+            SceneManager.LoadScene("Desk");
+            Frames();
+            Assert.Equal(3f, perCup.Value);
+
+            cups.Value = 0;
+
+            Assert.Equal(float.PositiveInfinity, perCup.Value);
+        }
+
+        [Fact]
+        public void SettingIntVar_WritesItsDefaultToSettingsDataAndReadsItBackInTheNextSession()
         {
             var volume = Asset<IntVar>();
             volume.name = "Int_Volume";
             var setting = Asset<SettingIntVarComponent>("ownerVar", volume, "defaultValue", 7, "resetOnSceneChange", false);
             Assert.Equal(7, volume.Value);
 
-            using (var json = JsonDocument.Parse(File.ReadAllText(Application.dataPath + "/settings.data")))
+            using (var json = JsonDocument.Parse(File.ReadAllText(Application.persistentDataPath + "/settings.data")))
             {
-                var ids = json.RootElement.GetProperty("ids").EnumerateArray().Select(id => id.GetInt32()).ToList();
-                var entry = json.RootElement.GetProperty("variables")[ids.IndexOf(setting.GetInstanceID())];
-                Assert.Equal("Volume", entry.GetProperty("name").GetString());
+                var entry = json.RootElement.GetProperty("variables").EnumerateArray().Single(v => v.GetProperty("name").GetString() == "Volume");
                 Assert.Equal("7", entry.GetProperty("value").GetString());
             }
 
-            volume.Value = 0;
+            // The next start of the game loads new instances of the same assets.
+            var nextVolume = Asset<IntVar>();
+            nextVolume.name = "Int_Volume";
+            setting = Asset<SettingIntVarComponent>("ownerVar", nextVolume, "defaultValue", 1, "resetOnSceneChange", false);
+            Assert.Equal(7, nextVolume.Value);
+
+            nextVolume.Value = 3;
+            setting.GetType().GetMethod("SetAsDefault", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(setting, null);
             Restart(setting, 1);
 
-            Assert.Equal(7, volume.Value);
+            Assert.Equal(3, nextVolume.Value);
         }
 
         [Fact]

@@ -128,8 +128,8 @@ namespace Plugins.ScriptableVariables
 
         public override string ToString()
         {
-            // Text such as "Health >= 10"; both sources must be set.
-            return numericComponentOne.Name + " " + ScriptableVarUtils.CompareOptionToString(compareOption) + " " + numericComponentTwo.Name;
+            // Text such as "Health >= 10"; a source that is not set yet shows as "Not set".
+            return (numericComponentOne != null ? numericComponentOne.Name : "Not set") + " " + ScriptableVarUtils.CompareOptionToString(compareOption) + " " + (numericComponentTwo != null ? numericComponentTwo.Name : "Not set");
         }
 
         public override bool NeedsBrackets()

@@ -62,15 +62,15 @@ namespace Plugins.ScriptableVariables
                         SetValue(numericComponentOne.FloatValue * numericComponentTwo.FloatValue);
                     break;
                 case ScriptableVarUtils.ArithmeticOperation.DIVIDE:
-                    // Int division or modulo by zero throws; the float path gives infinity or NaN
-                    // instead.
-                    if (UseIntValues)
+                    // Int division or modulo by zero would throw, so a zero divisor takes the float
+                    // path, which gives infinity or NaN instead.
+                    if (UseIntValues && numericComponentTwo.IntValue != 0)
                         SetValue(numericComponentOne.IntValue / numericComponentTwo.IntValue);
                     else
                         SetValue(numericComponentOne.FloatValue / numericComponentTwo.FloatValue);
                     break;
                 case ScriptableVarUtils.ArithmeticOperation.MODULO:
-                    if (UseIntValues)
+                    if (UseIntValues && numericComponentTwo.IntValue != 0)
                         SetValue(numericComponentOne.IntValue % numericComponentTwo.IntValue);
                     else
                         SetValue(numericComponentOne.FloatValue % numericComponentTwo.FloatValue);

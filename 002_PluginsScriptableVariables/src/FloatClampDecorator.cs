@@ -41,6 +41,13 @@ namespace Plugins.ScriptableVariables
     {
       if (newValue <= minValue.FloatValue)
       {
+        // A value that drops from max straight to min leaves max first.
+        if (atMax)
+        {
+          atMax = false;
+          DispatchOnNoLongerAtMaxValue();
+        }
+
         if (atMin)
         {
           return minValue.FloatValue;

@@ -40,6 +40,13 @@ namespace Plugins.ScriptableVariables
     {
       if (newValue <= minValue.IntValue)
       {
+        // A value that drops from max straight to min leaves max first.
+        if (atMax)
+        {
+          atMax = false;
+          DispatchOnNoLongerAtMaxValue();
+        }
+
         if (atMin)
         {
           return minValue.IntValue;

@@ -4,8 +4,8 @@ using JetBrains.Annotations;
 namespace Plugins.ScriptableVariables
 {
     /// <summary>
-    /// Like the default component, but the default is stored as a persisted setting keyed by
-    /// instance id.
+    /// Like the default component, but the default is stored as a persisted setting keyed by the
+    /// owner variable's name.
     /// </summary>
     public abstract class SettingVarComponent<T, TVar> : VarComponent<T, TVar>, IResetable
         where TVar : ScriptableVar<T>
@@ -21,6 +21,21 @@ namespace Plugins.ScriptableVariables
         /// Must read back the text that ToString wrote for T.
         /// </summary>
         protected abstract T ParseString(string value);
+
+        /// <summary>
+        /// Built from the asset name, which stays the same from one start of the game to the next.
+        /// </summary>
+        private int Key
+        {
+            get
+            {
+                var key = 0;
+                foreach (var c in ownerVar.name)
+                    key = key * 31 + c;
+                return key;
+            }
+        }
+
         [UsedImplicitly]
         public void ResetValue()
         {
@@ -31,13 +46,13 @@ namespace Plugins.ScriptableVariables
         protected void SetAsDefault()
         {
             defaultValue = Value;
+            SettingsHelper.SetValue(Key, defaultValue.ToString());
         }
 
         [UsedImplicitly]
         private void LoadDefaultValue()
         {
-            // The key is the instance id, so a stored entry matches only the same object instance.
-            var key = GetInstanceID();
+            var key = Key;
             if (SettingsHelper.Exists(key))
             {
                 // A stored setting overrides the serialized default.

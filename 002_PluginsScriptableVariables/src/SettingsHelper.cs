@@ -7,8 +7,8 @@ using UnityEngine;
 namespace Plugins.ScriptableVariables
 {
 	/// <summary>
-	/// Stores name and value pairs by integer id in a JSON file under Application.dataPath, loaded
-	/// once on first use.
+	/// Stores name and value pairs by integer id in a JSON file under
+	/// Application.persistentDataPath, loaded once on first use.
 	/// </summary>
 	public static class SettingsHelper
 	{
@@ -18,7 +18,7 @@ namespace Plugins.ScriptableVariables
 
 		static SettingsHelper()
 		{
-			SavePath = Application.dataPath + "/settings.data";
+			SavePath = Application.persistentDataPath + "/settings.data";
 
 			LoadData();
 		}
@@ -28,6 +28,12 @@ namespace Plugins.ScriptableVariables
 
 		public static string GetValue(int id)
 			=> data[id].value;
+
+		public static void SetValue(int id, string value)
+		{
+			data[id].value = value;
+			SaveData();
+		}
 
 		/// <summary>
 		/// Dictionary.Add throws on an existing id, so check Exists first; every new entry rewrites

@@ -6,10 +6,7 @@ namespace Plugins.ScriptableVariables
     public class VarVector2MagnitudeComponent : NumericVar<UnityEngine.Vector2, Vector2Var>
     {
         public override float FloatValue => var.Value.magnitude;
-        /// <summary>
-        /// IntValue rounds the x part, not the length.
-        /// </summary>
-        public override int IntValue => UnityEngine.Mathf.RoundToInt(var.Value.x);
+        public override int IntValue => UnityEngine.Mathf.RoundToInt(var.Value.magnitude);
         public override bool UseIntValue => false;
         public override string Name => ScriptableVarUtils.GetVarName(var) + ".Magnitude";
     }
@@ -22,7 +19,7 @@ namespace Plugins.ScriptableVariables
     public class VarVector2SqrmagnitudeComponent : NumericVar<UnityEngine.Vector2, Vector2Var>
     {
         public override float FloatValue => var.Value.sqrMagnitude;
-        public override int IntValue => UnityEngine.Mathf.RoundToInt(var.Value.x);
+        public override int IntValue => UnityEngine.Mathf.RoundToInt(var.Value.sqrMagnitude);
         public override bool UseIntValue => false;
         public override string Name => ScriptableVarUtils.GetVarName(var) + ".SqrMagnitude";
     }

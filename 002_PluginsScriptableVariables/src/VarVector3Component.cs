@@ -6,10 +6,7 @@ namespace Plugins.ScriptableVariables
     public class VarVector3MagnitudeComponent : NumericVar<UnityEngine.Vector3, Vector3Var>
     {
         public override float FloatValue => var.Value.magnitude;
-        /// <summary>
-        /// IntValue rounds the x part, not the length.
-        /// </summary>
-        public override int IntValue => UnityEngine.Mathf.RoundToInt(var.Value.x);
+        public override int IntValue => UnityEngine.Mathf.RoundToInt(var.Value.magnitude);
         public override bool UseIntValue => false;
         public override string Name => ScriptableVarUtils.GetVarName(var) + ".Magnitude";
     }
@@ -20,10 +17,7 @@ namespace Plugins.ScriptableVariables
     public class VarVector3SqrmagnitudeComponent : NumericVar<UnityEngine.Vector3, Vector3Var>
     {
         public override float FloatValue => var.Value.sqrMagnitude;
-        /// <summary>
-        /// IntValue rounds the x part, not the squared length.
-        /// </summary>
-        public override int IntValue => UnityEngine.Mathf.RoundToInt(var.Value.x);
+        public override int IntValue => UnityEngine.Mathf.RoundToInt(var.Value.sqrMagnitude);
         public override bool UseIntValue => false;
         public override string Name => ScriptableVarUtils.GetVarName(var) + ".SqrMagnitude";
     }

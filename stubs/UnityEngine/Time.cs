@@ -144,13 +144,13 @@ namespace UnityEngine
         public static bool isPlaying { get; internal set; }
 
         /// <summary>A writable folder of this run, under the temp folder.</summary>
-        public static string dataPath
+        public static string persistentDataPath
         {
             get
             {
                 if (data == null)
                 {
-                    data = Path.Combine(Path.GetTempPath(), "unity-standin-" + Guid.NewGuid().ToString("N"), "Assets");
+                    data = Path.Combine(Path.GetTempPath(), "unity-standin-" + Guid.NewGuid().ToString("N"), "Persistent");
                     Directory.CreateDirectory(data);
                 }
                 return data;

@@ -53,20 +53,16 @@ namespace Sigtrap.Relays
                 }
             }
 
-            // One-time listeners also run from last to first. Each is removed after its call only
-            // if its slot still holds the same delegate, so a slot that changed during the call is
-            // left alone.
+            // One-time listeners also run from last to first. Each is removed before its call, so
+            // one that dispatches again or throws has still run only once.
             for (i = _onceCount; i > 0u; --i)
             {
                 if (_listenersOnce[i - 1] != null)
                 {
                     System.Action listener = _listenersOnce[i - 1];
+                    // RemoveAt returns the new count, which replaces _onceCount.
+                    _onceCount = RemoveAt(_listenersOnce, _onceCount, i - 1u);
                     listener();
-                    if (_listenersOnce[i - 1] == listener)
-                    {
-                        // RemoveAt returns the new count, which replaces _onceCount.
-                        _onceCount = RemoveAt(_listenersOnce, _onceCount, i - 1u);
-                    }
                 }
             }
         }
@@ -123,11 +119,8 @@ namespace Sigtrap.Relays
                 if (_listenersOnce[i - 1] != null)
                 {
                     System.Action<T> listener = _listenersOnce[i - 1];
+                    _onceCount = RemoveAt(_listenersOnce, _onceCount, i - 1u);
                     listener(t);
-                    if (_listenersOnce[i - 1] == listener)
-                    {
-                        _onceCount = RemoveAt(_listenersOnce, _onceCount, i - 1u);
-                    }
                 }
             }
         }
