@@ -184,6 +184,22 @@ namespace Tests
         }
 
         [Fact]
+        public void DropdownCallsTheCallbackOfItsLatestOptionsForReusedItems()
+        {
+            var dropdown = Get<CustomTMPDropdown>(Display(), "dropdown");
+            dropdown.gameObject.SetActive(true);
+            var picked = new System.Collections.Generic.List<string>();
+            dropdown.AddOptions(new System.Collections.Generic.List<string> { "Ask", "Tell" }, i => picked.Add("first " + i));
+            dropdown.AddOptions(new System.Collections.Generic.List<string> { "Ask", "Tell" }, i => picked.Add("latest " + i));
+            var items = Get<ScrollRect>(dropdown, "content").content.GetComponentsInChildren<Toggle>(true).Skip(1).ToArray();
+
+            Send<IPointerDownHandler>(dropdown, h => h.OnPointerDown(Pointer()));
+            Send<IPointerClickHandler>(items[1], h => h.OnPointerClick(Pointer()));
+
+            Assert.Equal(new[] { "latest 1" }, picked);
+        }
+
+        [Fact]
         public void DroppedClueOfAnotherCategoryIsRejectedTheRightOneTakenAndADuplicateFlashesItsHolder()
         {
             var cursor = Cursor();
@@ -296,6 +312,10 @@ namespace Tests
 
             Assert.Equal(canSend, answer.CanSendAnswer);
             Assert.Equal(quality, answer.GetQuality());
+
+            answer.ClearCachedAnswer(0, 0);
+            Assert.False(answer.GetCachedAnswer(0, 0, out _));
+            Assert.Equal(second != null, answer.GetCachedAnswer(0, 1, out var kept) && kept == Named(second));
 
             var free = Answer("Thanks", new EvidenceData[0][]);
             free.Reset();

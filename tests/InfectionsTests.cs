@@ -182,5 +182,20 @@ namespace Tests
             Assert.Equal(12, max.Value);
             Assert.Equal(new[] { 0, 12 }, chart.GetComponentsInChildren<InfectionChartColumn>().Select(c => c.MaxValue));
         }
+
+        [Fact]
+        public void AChartOfOneColumnReplacesItAndScalesToTheNewDay()
+        {
+            var chart = Chart(1, true, out var max);
+            chart.gameObject.SetActive(true);
+            chart.AddColumn(40, 6, 1, 0);
+            Run(0.5f);
+
+            chart.AddColumn(12, 0, 0, 0);
+            Run(0.5f);
+
+            Assert.Equal(12, max.Value);
+            Assert.Equal(new[] { 12 }, chart.GetComponentsInChildren<InfectionChartColumn>().Select(c => c.MaxValue));
+        }
     }
 }

@@ -117,6 +117,17 @@ namespace Tests
         }
 
         [Fact]
+        public void AClueFiledWhileTheBookIsScaledKeepsItsOwnScale()
+        {
+            BuildScene();
+            book.transform.localScale = Vector3.one * 0.5f;
+
+            book.AddExposedEvidence(Asset<EvidenceData>("category", field, "subcategory", sources));
+
+            Assert.Equal(Vector3.one, pages[0].GetComponentInChildren<Evidence.Evidence>().transform.localScale);
+        }
+
+        [Fact]
         public void DeleteMovesACardToTheTrashPageAndRecycleBringsItBack()
         {
             BuildScene();

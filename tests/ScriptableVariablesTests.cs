@@ -145,7 +145,7 @@ namespace Tests
             var compare = Asset<CompareRequirementComponent>("numericComponentOne", Asset<VarIntComponent>("var", coffee), "compareOption", CompareOption.GREATER_EQUAL);
             var all = Asset<CollectionRequirementComponent>("requirements", new List<RequirementComponent> { compare });
 
-            Assert.Equal("Coffee " + CompareOptionToString(CompareOption.GREATER_EQUAL) + " Not set", all.ToString());
+            Assert.Equal("Coffee " + CompareOptionToString(CompareOption.GREATER_EQUAL) + " Number not set", all.ToString());
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using Evidence;
 using InformationResources;
 using Mail;
@@ -7,6 +8,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
+using UnityEngine.Pool;
 using UnityEngine.UI;
 using Utils;
 using Utils.SceneManagement;
@@ -38,6 +40,29 @@ namespace Tests
             events.gameObject.SetActive(false);
 
             Assert.Equal(new[] { "onAwake", "onEnable", "onStart", "onDisable" }, log);
+        }
+
+        [Fact]
+        public void TextBadgeOfASingleClueLeavesNoTweenBehindAfterItsRun()
+        {
+            var go = Inactive("Vfx");
+            var textBox = new GameObject("Text", typeof(RectTransform)).AddComponent<Image>();
+            textBox.transform.SetParent(go.transform, false);
+            var vfx = Add<FlyingEvidencesVfx>(go, "rectTransform", go.AddComponent<RectTransform>(), "textContainer", textBox.gameObject, "background", textBox,
+                "textMesh", textBox.gameObject.AddComponent<TextMeshProUGUI>(), "imageContainer", new GameObject("Image"));
+            go.SetActive(true);
+            var pool = new ObjectPool<FlyingEvidencesVfx>(() => vfx);
+            var tweens = (System.Collections.IList)typeof(DG.Tweening.DOTween).GetField("Tweens", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Frames();
+            var before = tweens.Count;
+
+            for (var i = 0; i < 3; i++)
+            {
+                pool.Get().Play(1, new Color(1f, 0f, 0f), "Well", Vector3.zero, Vector3.one, () => { }, pool);
+                Run(1f);
+            }
+
+            Assert.Equal(before, tweens.Count);
         }
 
         [Fact]

@@ -126,7 +126,7 @@ public class FlyingEvidencesVfx : MonoBehaviour
                 .Append(rectTransform.DOScale(Vector3.one,duration/2).SetEase(Ease.OutBack).From(Vector3.zero))
                 .AppendInterval(0.2f)
                 .Append(rectTransform.DOScale(Vector3.zero,duration/2))
-                .SetAutoKill(false)
+                .SetAutoKill(true)
                 .OnComplete(() =>
                 {
                     onComplete();

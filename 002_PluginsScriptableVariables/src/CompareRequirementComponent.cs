@@ -128,8 +128,8 @@ namespace Plugins.ScriptableVariables
 
         public override string ToString()
         {
-            // Text such as "Health >= 10"; a source that is not set yet shows as "Not set".
-            return (numericComponentOne != null ? numericComponentOne.Name : "Not set") + " " + ScriptableVarUtils.CompareOptionToString(compareOption) + " " + (numericComponentTwo != null ? numericComponentTwo.Name : "Not set");
+            // Text such as "Health >= 10"; a source that is not set yet shows as "Number not set".
+            return (numericComponentOne != null ? numericComponentOne.Name : "Number not set") + " " + ScriptableVarUtils.CompareOptionToString(compareOption) + " " + (numericComponentTwo != null ? numericComponentTwo.Name : "Number not set");
         }
 
         public override bool NeedsBrackets()

@@ -97,9 +97,9 @@ namespace Coffee
 
 		private void UpdateFullDate(DateTime date)
 		{
-			// Formats with the current localization's culture; a locale change updates text only
-			// at the next day.
-			fullDate.Value = date.ToString(CultureInfo.GetCultureInfo(LocalizationUtils.CurrentLocalizationCode).DateTimeFormat.ShortDatePattern);
+			// Formats with the current localization's culture, separators included; a locale change
+			// updates text only at the next day.
+			fullDate.Value = date.ToString("d", CultureInfo.GetCultureInfo(LocalizationUtils.CurrentLocalizationCode));
 		}
 
 		private string GetDayNameValue(DateTime date)

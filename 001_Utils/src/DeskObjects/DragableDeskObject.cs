@@ -161,9 +161,8 @@ namespace DeskObjects
             
             if (randomRotate)
             {
-                // Compares world position with a canvas-local point, so the 0.05 threshold mixes
-                // two spaces.
-                var magnitude = (transform.position - new Vector3(position.x, position.y, 0)).magnitude;
+                // Jitters only when the pointer moved since the last drag event, both canvas-local.
+                var magnitude = (lastPosition - new Vector3(position.x, position.y, 0)).magnitude;
                 
                 if (magnitude > 0.05f)
                 {

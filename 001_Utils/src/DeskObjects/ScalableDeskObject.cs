@@ -59,7 +59,7 @@ namespace DeskObjects
 
             private void OnValidate()
             {
-                if (canvas is null)
+                if (canvas == null)
                 {
                     canvas = GetComponent<Canvas>();
                 }
@@ -73,8 +73,11 @@ namespace DeskObjects
 
             private void OnDestroy()
             {
-                // Clears the slot even when another object holds it.
-                LastScalable = null;
+                // Clears the slot only when this object holds it.
+                if (LastScalable == this)
+                {
+                    LastScalable = null;
+                }
             }
 
         #endregion
@@ -141,7 +144,7 @@ namespace DeskObjects
                 {
                     case ScaleStatus.SCALED_DOWN:   ScaleUpInternal();      break;
                     case ScaleStatus.SCALED_UP:     ScaleDownInternal();    break;
-                    case ScaleStatus.SCALING_UP:
+                    case ScaleStatus.SCALING_UP:    ScaleDownInternal();    break;
                     case ScaleStatus.SCALING_DOWN: break;
                     
                     // Unreachable unless a new status is added without handling here.
@@ -176,6 +179,11 @@ namespace DeskObjects
                 transform.DORotate(Vector3.zero, scaleTime);
                 transform.DOLocalMove(scaleUpPosition, scaleTime).OnComplete(()=>
                 {
+                    // A scale-down that began during the tween keeps its own status.
+                    if (scaleStatus != ScaleStatus.SCALING_UP)
+                    {
+                        return;
+                    }
                     scaleStatus = ScaleStatus.SCALED_UP;
                     
                     onScaleUpDone.Invoke();
@@ -193,8 +201,8 @@ namespace DeskObjects
                 
                 canvas.overrideSorting = true;
                 
-                // Shrinks the previously enlarged item; it is only acted on if fully enlarged, and
-                // it clears LastScalable before this line sets it.
+                // Shrinks the previously enlarged or enlarging item; it clears LastScalable before
+                // this line sets it.
                 LastScalable?.Scale();
                 
                 LastScalable = this;

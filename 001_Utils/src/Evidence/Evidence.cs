@@ -102,6 +102,16 @@ namespace Evidence
             hoverEvidence = this;
         }
 
+        public override void OnPointerExit(PointerEventData eventData)
+        {
+            base.OnPointerExit(eventData);
+            // A drop over empty space then finds no card.
+            if (hoverEvidence == this)
+            {
+                hoverEvidence = null;
+            }
+        }
+
         public void SetDeleted(bool isDeleted)
         {
             IsDeleted = isDeleted;

@@ -66,6 +66,11 @@ namespace Mail
                 circle.transform.localScale = Vector3.one * 30f;
                 sequence.Restart();
             }
+            else
+            {
+                // Stops an intro still playing for the previous mail, so it does not start the loop.
+                sequence.Rewind();
+            }
             // Stops any loop from the previous mail; the intro restarts it through its OnComplete.
             scalingLoop.Pause();
         }

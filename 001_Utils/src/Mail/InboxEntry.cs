@@ -58,6 +58,8 @@ namespace Mail
 			// Unsubscribes so the mail asset does not call back into a destroyed row; Setup must
 			// have run or incomingMail is null here.
 			incomingMail.onSeenChanged -= SetNewMarker;
+			incomingMail.onAnsweredChanged -= SetAnsweredImage;
+			incomingMail.onPrintedChanged -= SetAttachmentImage;
 		}
 
 		public void Setup(IncomingMail mail)

@@ -64,8 +64,8 @@ namespace Notebook
             NotebookPageSubCategory oldParentCategory = evidence.CurrentSubCategory;
             Transform oldParent = evidence.transform.parent;
             
-            //Add the evidence component to the subcategory
-            evidence.transform.SetParent(content);
+            //Add the evidence component to the subcategory, keeping its local scale
+            evidence.transform.SetParent(content, false);
             LayoutRebuilder.ForceRebuildLayoutImmediate(transform as RectTransform);
             evidence.CurrentSubCategory = this;
             evidencesInCategory.Add(evidence);

@@ -62,10 +62,9 @@ namespace Notebook
             {
                 //do annoying anim
                 StartCoroutine(ScaleUpAndDown());
-                // The wait leaves out upTime, so if waitTime is shorter than blinkAmount times
-                // upTime the next burst overlaps the current one. Example: waitTime 2, time 0.5,
-                // blinkAmount 3 gives 3.5 seconds between starts.
-                yield return new WaitForSeconds(waitTime + (scaleUpAndDownTime * blinkAmount));
+                // The wait covers the whole burst, upTime included, plus waitTime. Example:
+                // waitTime 2, time 0.5, upTime 0.2, blinkAmount 3 gives 4.1 seconds between starts.
+                yield return new WaitForSeconds(waitTime + ((scaleUpAndDownTime + upTime) * blinkAmount));
             }
             transform.localScale = orgScale;
         }

@@ -235,6 +235,11 @@ namespace DeskObjects.EvidenceText
                 try
                 {
                     var id = GetLinkId(i);
+                    // A link the player has already exposed is skipped.
+                    if (IsLinkRevealed(id))
+                    {
+                        continue;
+                    }
                 
                     var indexOfFirstCharacter = linkInfo.linkTextfirstCharacterIndex;
                     var characterInfo = textInfo.characterInfo[indexOfFirstCharacter];

@@ -100,7 +100,7 @@ namespace DeskObjects.Phone
                 
                 if (isMinimizing)
                 {
-                    targetTransform.localScale = targetScale + initialScale * shrinkAnimation.Evaluate(scalation);
+                    targetTransform.localScale = targetScale + (initialScale - targetScale) * shrinkAnimation.Evaluate(scalation);
                 }
                 else
                 {

@@ -120,9 +120,9 @@ namespace Infections.Chart
             columns.RemoveAt(0);
             Destroy(oldestColumn.gameObject);
 
-            // Recomputes the maximum from the remaining columns; with maxColumns of 1 the list is
-            // empty here and Max throws.
-            var newMax = Mathf.Max(columns.Max(x => x.MaxValue), minMaxChartValue);
+            // Recomputes the maximum from the remaining columns; with maxColumns of 1 none remain
+            // and the floor is used.
+            var newMax = Mathf.Max(columns.Count == 0 ? 0 : columns.Max(x => x.MaxValue), minMaxChartValue);
             if (newMax != maxChartValue.Value)
             {
                 ChangeMaxChartValue(newMax);

@@ -98,12 +98,11 @@ namespace Mail.ScriptableObjects
         }
 
         /// <summary>
-        /// Empties every slot of the field, not only evidenceIndex, so the other drops in that
-        /// field are lost too.
+        /// Empties only the slot at evidenceIndex; the other drops in that field stay.
         /// </summary>
         public void ClearCachedAnswer(int answerIndex, int evidenceIndex)
         {
-            cachedAnswers[answerIndex].evidenceDatas = new EvidenceData[answerFieldContents[answerIndex].evidenceDatas.Length];
+            cachedAnswers[answerIndex].evidenceDatas[evidenceIndex] = null;
         }
 
         public AnswerFieldContent GetAnswerFieldContent(int index)

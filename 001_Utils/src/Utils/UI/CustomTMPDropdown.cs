@@ -40,6 +40,8 @@ namespace Utils.UI
 
         private int currentSelectedIndex = -1;
 
+        private Action<int> onOptionSelected;
+
         private string emptyText;
 
         private Tween scaleUpTween;
@@ -169,6 +171,7 @@ namespace Utils.UI
 
             currentSelectedIndex = -1;
             SetText(emptyText);
+            this.onOptionSelected = onOptionSelected;
             
             for (int i = 0; i < options.Count; i++)
             {
@@ -188,8 +191,8 @@ namespace Utils.UI
                     items.Add(item);
                     // Copies the loop variable so each listener keeps its own index.
                     var index = i;
-                    // The callback from the first AddOptions call that created an item stays bound
-                    // to it; later calls do not replace it for reused items.
+                    // The listener calls the callback of the latest AddOptions call, so reused items
+                    // follow it too.
                     newItem.onValueChanged.AddListener(b =>
                     {
                         // Only the switch to on counts; switching off through Deselect does not
@@ -197,7 +200,7 @@ namespace Utils.UI
                         if (b)
                         {
                             SetSelected(index);
-                            onOptionSelected?.Invoke(index);
+                            this.onOptionSelected?.Invoke(index);
                         }
                     });
                 }
