@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Evidence;
 using Mail;
@@ -188,9 +189,9 @@ namespace Tests
         {
             var dropdown = Get<CustomTMPDropdown>(Display(), "dropdown");
             dropdown.gameObject.SetActive(true);
-            var picked = new System.Collections.Generic.List<string>();
-            dropdown.AddOptions(new System.Collections.Generic.List<string> { "Ask", "Tell" }, i => picked.Add("first " + i));
-            dropdown.AddOptions(new System.Collections.Generic.List<string> { "Ask", "Tell" }, i => picked.Add("latest " + i));
+            var picked = new List<string>();
+            dropdown.AddOptions(new List<string> { "Ask", "Tell" }, i => picked.Add("first " + i));
+            dropdown.AddOptions(new List<string> { "Ask", "Tell" }, i => picked.Add("latest " + i));
             var items = Get<ScrollRect>(dropdown, "content").content.GetComponentsInChildren<Toggle>(true).Skip(1).ToArray();
 
             Send<IPointerDownHandler>(dropdown, h => h.OnPointerDown(Pointer()));
