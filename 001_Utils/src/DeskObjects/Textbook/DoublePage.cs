@@ -2,12 +2,10 @@ using UnityEngine;
 
 namespace DeskObjects.Textbook
 {
-#pragma warning disable CS0114
     /// <summary>
     /// Marks a page that spans two widths; Textbook widens buttons and raycast area to 1.5 for it.
     /// </summary>
     public class DoublePage : Page
     {
     }
-#pragma warning restore CS0114
 }

@@ -49,7 +49,7 @@ namespace Infections.Chart
             {
                 if (x) return;
                 HideLegend();
-            }, default(ScriptableVarUtils.AutoBindingMode), ScriptableVarUtils.CallMode.ON_BIND);
+            }, ScriptableVarUtils.AutoBindingMode.AWAKE_DESTROY, ScriptableVarUtils.CallMode.ON_BIND);
         }
 
         public InfectionChartBar Initialize(InfectionChartColumn column, int value, int maxValue, Color color, InfectionChartManager manager, bool playAudio = true)

@@ -14,7 +14,7 @@ namespace Plugins.ScriptableVariables.Generated.EvidenceData
         /// </summary>
         protected sealed override Action<SO.EvidenceData> GetUnityEventInvoke(int index)
         {
-            return new Action<SO.EvidenceData>(unityEvents[index].Invoke);
+            return unityEvents[index].Invoke;
         }
 
         /// <summary>

@@ -12,7 +12,7 @@ namespace Plugins.ScriptableVariables.Generated.EvidenceData
         {
             // Wraps the event at index as an Action. An index outside unityEvents throws
             // IndexOutOfRangeException.
-            return new Action<SO.EvidenceData>(unityEvents[index].Invoke);
+            return unityEvents[index].Invoke;
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace Plugins.ScriptableVariables.Generated.IncomingMail
         /// </summary>
         protected sealed override Action<Mail.ScriptableObjects.IncomingMail> GetUnityEventInvoke(int index)
         {
-            return new Action<Mail.ScriptableObjects.IncomingMail>(unityEvents[index].Invoke);
+            return unityEvents[index].Invoke;
         }
 
         /// <summary>
