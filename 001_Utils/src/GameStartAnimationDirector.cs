@@ -129,9 +129,9 @@ public class GameStartAnimationDirector : MonoBehaviour
     /// stays at the start colour. A fadeTime of zero gives an infinite ratio and ends after one
     /// frame.
     /// </summary>
-    private IEnumerator FadeImage(Image targetImge, float fadeTime, AnimationCurve fadeAnimation)
+    private IEnumerator FadeImage(Image targetImage, float fadeTime, AnimationCurve fadeAnimation)
     {
-        var startColor = targetImge.color;
+        var startColor = targetImage.color;
         var elapsedTime = 0f;
         var ratio = elapsedTime / fadeTime;
 
@@ -139,7 +139,7 @@ public class GameStartAnimationDirector : MonoBehaviour
         {
             elapsedTime += Time.deltaTime;
             ratio = elapsedTime / fadeTime;
-            targetImge.color = new Color(startColor.r, startColor.g, startColor.b, fadeAnimation.Evaluate(ratio));
+            targetImage.color = new Color(startColor.r, startColor.g, startColor.b, fadeAnimation.Evaluate(ratio));
             yield return null;
         }
         yield return null;
@@ -149,28 +149,28 @@ public class GameStartAnimationDirector : MonoBehaviour
     /// Lerp uses 1 minus the curve value, so a curve rising from 0 to 1 moves the scale from the
     /// enlarged start to targetLocalScale.
     /// </summary>
-    private IEnumerator ScaleImage(Image targetImge, float fadeTime, Vector3 targetLocalScale, AnimationCurve fadeAnimation) //curves are inverted because of different scale directions
+    private IEnumerator ScaleImage(Image targetImage, float scaleTime, Vector3 targetLocalScale, AnimationCurve scaleAnimation) //curves are inverted because of different scale directions
     {   
-        var startSize = targetImge.transform.localScale;
+        var startSize = targetImage.transform.localScale;
         var elapsedTime = 0f;
-        var ratio = elapsedTime / fadeTime;
+        var ratio = elapsedTime / scaleTime;
 
         while (ratio < 1f)
         {
             elapsedTime += Time.deltaTime;
-            ratio = elapsedTime / fadeTime;
-            targetImge.transform.localScale = Vector3.Lerp(startSize, targetLocalScale, 1 - fadeAnimation.Evaluate(ratio));
+            ratio = elapsedTime / scaleTime;
+            targetImage.transform.localScale = Vector3.Lerp(startSize, targetLocalScale, 1 - scaleAnimation.Evaluate(ratio));
             yield return null;
         }
         // Snaps to the exact target because the last frame's ratio overshoots 1 and the curve
         // value there may not be exact.
-        targetImge.transform.localScale = targetLocalScale;
+        targetImage.transform.localScale = targetLocalScale;
         yield return null;
     }
 
-    private IEnumerator MoveObject(RectTransform movingObject, float moveTime, Vector3 targetPosi, AnimationCurve moveAnim)
+    private IEnumerator MoveObject(RectTransform movingObject, float moveTime, Vector3 targetPosition, AnimationCurve moveAnim)
     {
-        var startPosi = movingObject.localPosition;
+        var startPosition = movingObject.localPosition;
         var elapsedTime = 0f;
         var ratio = elapsedTime / moveTime;
 
@@ -178,10 +178,10 @@ public class GameStartAnimationDirector : MonoBehaviour
         {
             elapsedTime += Time.deltaTime;
             ratio = elapsedTime / moveTime;
-            movingObject.localPosition = Vector3.Lerp(startPosi, targetPosi, moveAnim.Evaluate(ratio));
+            movingObject.localPosition = Vector3.Lerp(startPosition, targetPosition, moveAnim.Evaluate(ratio));
             yield return null;
         }
-        movingObject.localPosition = targetPosi;
+        movingObject.localPosition = targetPosition;
         yield return null;
     }
 

@@ -269,7 +269,7 @@ namespace DeskObjects
         private class ButtonSpriteContainer
         {
             [SerializeField] public Sprite normal;
-            [SerializeField] public Sprite hightligted;
+            [SerializeField] public Sprite highlighted;
             [SerializeField] public Sprite pressed;
         }
     }

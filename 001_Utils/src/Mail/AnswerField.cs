@@ -49,19 +49,19 @@ namespace Mail
         /// Returns the first slot that already holds this exact evidence asset, compared by
         /// reference; empty slots are skipped. Returns false when no slot has it.
         /// </summary>
-        public bool TryGetDublicate(SO.EvidenceData evidence, out AnswerFieldEvidence dublicate)
+        public bool TryGetDuplicate(SO.EvidenceData evidence, out AnswerFieldEvidence duplicate)
         {
-            dublicate = null;
+            duplicate = null;
 
             foreach (AnswerFieldEvidence field in answerFields)
             {
                 if(field.TryGetEvidenceData(out SO.EvidenceData evidenceData) && evidenceData == evidence)
                 {
-                    dublicate = field;
+                    duplicate = field;
                     break;
                 }
             }
-            return dublicate != null;
+            return duplicate != null;
         }
     }
 }

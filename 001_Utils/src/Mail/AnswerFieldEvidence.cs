@@ -128,9 +128,9 @@ namespace Mail
             // instead, leaving this one unchanged.
             if (IsAlreadySelected(evidence))
             {
-                if (answerField.TryGetDublicate(evidence.EvidenceData, out AnswerFieldEvidence dublicate))
+                if (answerField.TryGetDuplicate(evidence.EvidenceData, out AnswerFieldEvidence duplicate))
                 {
-                    dublicate.OnDuplicateEvidenceRejected(evidence.EvidenceData);
+                    duplicate.OnDuplicateEvidenceRejected(evidence.EvidenceData);
                 }
                 return;
             }

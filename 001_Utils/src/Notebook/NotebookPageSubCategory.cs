@@ -25,7 +25,7 @@ namespace Notebook
 
         private readonly List<Evidence.Evidence> evidencesInCategory = new List<Evidence.Evidence>();
 
-        private string counterTextPatter;
+        private string counterTextPattern;
 
         #endregion
         public void Initialize(string name)
@@ -34,7 +34,7 @@ namespace Notebook
             header.text = name;
             // The counter's initial text is kept as the format pattern, so this must run before
             // any count is shown.
-            counterTextPatter = counter.text;
+            counterTextPattern = counter.text;
             SetActive(true);
         }
 
@@ -98,7 +98,7 @@ namespace Notebook
 
         private void UpdateCounter()
         {
-            counter.SetText(counterTextPatter, evidencesInCategory.Count);
+            counter.SetText(counterTextPattern, evidencesInCategory.Count);
         }
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Mail.Requirements
 {
-    public class AttachmentprintedRequirementComponent : RequirementComponent
+    public class AttachmentPrintedRequirementComponent : RequirementComponent
     {
         public override Action<bool> OnRequirementMetChanged { get; set; }
 
