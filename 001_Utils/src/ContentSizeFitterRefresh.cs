@@ -14,8 +14,7 @@ public class ContentSizeFitterRefresh : MonoBehaviour
     
     public void RefreshContentFitters()
     {
-        RectTransform rectTransform = (RectTransform)transform;
-        RefreshContentFitter(rectTransform);
+        RefreshContentFitter((RectTransform)transform);
     }
     
     private void RefreshContentFitter(RectTransform rectTransform)

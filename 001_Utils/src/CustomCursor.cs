@@ -164,9 +164,8 @@ public class CustomCursor : MonoBehaviour
 
     private void FollowMouse()
     {
-        var success = RectTransformUtility.ScreenPointToLocalPointInRectangle(Canvas.transform as RectTransform, Input.mousePosition, camera, out var localPoint);
         // If the point cannot be mapped, the cursor stays where it was.
-        if (!success)
+        if (!RectTransformUtility.ScreenPointToLocalPointInRectangle(Canvas.transform as RectTransform, Input.mousePosition, camera, out var localPoint))
             return;
         transform.localPosition = localPoint + cursorOffset;
     }

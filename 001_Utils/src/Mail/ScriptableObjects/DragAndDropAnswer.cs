@@ -56,9 +56,8 @@ namespace Mail.ScriptableObjects
 
         public void SendAnswer(GameSettings gameSettings, AnswerQuality quality)
         {
-            IntVar coffeeCounter = gameSettings.CoffeeCounter;
             // No lower bound is applied here, so the counter can go below zero.
-            coffeeCounter.Value -= coffeeSips;
+            gameSettings.CoffeeCounter.Value -= coffeeSips;
 
             TriggerAnswerUnityEvents(quality);
         }
