@@ -78,19 +78,19 @@ namespace Coffee
 			coffeeSurfaceImage.color = coffeeColor;
 		}
 
-		private IEnumerator AnimateMove(float targetFillAmount, bool isIncreasing)
+		private IEnumerator AnimateMove(float targetFillAmount, bool isRefill)
 		{
-			var duration = 0.0f;
+			var elapsed = 0.0f;
 
 			var startFillAmount = currentFillAmount;
 			var difference = targetFillAmount - startFillAmount;
-			// Curve is picked by direction, independent of the isIncreasing duration choice.
+			// Curve is picked by direction, independent of the isRefill duration choice.
 			var speed = targetFillAmount > startFillAmount ? fillSpeed : drinkSpeed;
-			var maxDuration = isIncreasing ? increaseAnimationDuration : decreaseAnimationDuration;
+			var maxDuration = isRefill ? increaseAnimationDuration : decreaseAnimationDuration;
 
-			while (duration <= maxDuration)
+			while (elapsed <= maxDuration)
 			{
-				if (!isIncreasing)
+				if (!isRefill)
 				{
 					// A drain stops once the surface has been scaled to nothing.
 					if (transform.localScale.magnitude <= 0)
@@ -99,9 +99,9 @@ namespace Coffee
 					}
 				}
 
-				duration += Time.deltaTime;
+				elapsed += Time.deltaTime;
 				// With start 1, target 0.5 and the curve at 0.5, the level becomes 0.75.
-				currentFillAmount = startFillAmount + speed.Evaluate(duration / maxDuration) * difference;
+				currentFillAmount = startFillAmount + speed.Evaluate(elapsed / maxDuration) * difference;
 
 				// Reverse it so that an animation departs from fully filled, this is a drain animation.
 				var coffeeStatus = fillStatus.Evaluate(1 - currentFillAmount);

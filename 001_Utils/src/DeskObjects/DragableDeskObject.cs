@@ -52,27 +52,27 @@ namespace DeskObjects
             
             // These entries forward a child EventTrigger's events here; the PointerUp entry is
             // built but never added, so only drag, begin and end reach this object.
-            var trigger1 = new EventTrigger.Entry {eventID = EventTriggerType.Drag};
-            trigger1.callback.AddListener(data => OnDrag(data as PointerEventData));
-            var trigger2 = new EventTrigger.Entry {eventID = EventTriggerType.BeginDrag};
-            trigger2.callback.AddListener(data => OnBeginDrag(data as PointerEventData));
-            var trigger3 = new EventTrigger.Entry {eventID = EventTriggerType.EndDrag};
-            trigger3.callback.AddListener(data => OnEndDrag(data as PointerEventData));
-            var trigger4 = new EventTrigger.Entry {eventID = EventTriggerType.PointerUp};
-            trigger4.callback.AddListener(data => OnEndDrag(data as PointerEventData));
+            var dragEntry = new EventTrigger.Entry {eventID = EventTriggerType.Drag};
+            dragEntry.callback.AddListener(data => OnDrag(data as PointerEventData));
+            var beginDragEntry = new EventTrigger.Entry {eventID = EventTriggerType.BeginDrag};
+            beginDragEntry.callback.AddListener(data => OnBeginDrag(data as PointerEventData));
+            var endDragEntry = new EventTrigger.Entry {eventID = EventTriggerType.EndDrag};
+            endDragEntry.callback.AddListener(data => OnEndDrag(data as PointerEventData));
+            var pointerUpEntry = new EventTrigger.Entry {eventID = EventTriggerType.PointerUp};
+            pointerUpEntry.callback.AddListener(data => OnEndDrag(data as PointerEventData));
             
-            var e = GetComponentInChildren<EventTrigger>();
+            var eventTrigger = GetComponentInChildren<EventTrigger>();
             
             // Without a child EventTrigger the object still gets drag events directly through the
             // interfaces.
-            if (e == null)
+            if (eventTrigger == null)
             {
                 return;
             }
             
-            e.triggers.Add(trigger1);
-            e.triggers.Add(trigger2);
-            e.triggers.Add(trigger3);
+            eventTrigger.triggers.Add(dragEntry);
+            eventTrigger.triggers.Add(beginDragEntry);
+            eventTrigger.triggers.Add(endDragEntry);
         }
         
         [UsedImplicitly]
@@ -148,8 +148,7 @@ namespace DeskObjects
             // including no horizontal motion tilts negative.
             rectTransform.Rotate(0.0f, 0.0f, lastPosition.x > position.x ? 0.25f : -0.25f);
             
-            var eulerAngles = rectTransform.eulerAngles;
-            var angle = eulerAngles.z;
+            var angle = rectTransform.eulerAngles.z;
             // eulerAngles reports 0..360; mapping above 180 to negative lets the clamp work, e.g.
             // 350 becomes -10.
             if (angle > 180f)
@@ -197,16 +196,16 @@ namespace DeskObjects
             var maxY = clickedPointOnCanvas.y;
             
             var objSize = rectTransform.sizeDelta; // size of the obj you want to drag
-            if(RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, Corners[0], camera, out var localPos1))
+            if(RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, Corners[0], camera, out var bottomLeftLocal))
             {
-                minX = localPos1.x + objSize.x / 2;
-                minY = localPos1.y + objSize.y / 2;
+                minX = bottomLeftLocal.x + objSize.x / 2;
+                minY = bottomLeftLocal.y + objSize.y / 2;
             }
 
-            if(RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, Corners[2], camera, out var localPos2))
+            if(RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as RectTransform, Corners[2], camera, out var topRightLocal))
             {
-                maxX = localPos2.x - objSize.x / 2;
-                maxY = localPos2.y - objSize.y / 2;
+                maxX = topRightLocal.x - objSize.x / 2;
+                maxY = topRightLocal.y - objSize.y / 2;
             }
         
             newPos.x = Mathf.Clamp(clickedPointOnCanvas.x, minX, maxX);

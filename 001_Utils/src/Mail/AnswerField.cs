@@ -40,9 +40,9 @@ namespace Mail
 
         private void CreateAnswerFieldEvidence(int answerIndex, int evidenceIndex, SO.EvidenceData evidenceData)
         {
-            AnswerFieldEvidence temp = Instantiate(evidencePrefab, evidenceParent);
-            temp.Initialize(this, answerIndex, evidenceIndex, evidenceData.category);
-            answerFields.Add(temp);
+            AnswerFieldEvidence fieldEvidence = Instantiate(evidencePrefab, evidenceParent);
+            fieldEvidence.Initialize(this, answerIndex, evidenceIndex, evidenceData.category);
+            answerFields.Add(fieldEvidence);
         }
 
         /// <summary>

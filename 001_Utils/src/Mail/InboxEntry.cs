@@ -48,9 +48,9 @@ namespace Mail
 			// tinted.
 			selectedMail.AutoBindListener(() => RefreshBackground(CurrentlySelected), ScriptableVarUtils.AutoBindingMode.ENABLE_DISABLE, ScriptableVarUtils.CallMode.ON_ENABLE);
 			button.onClick.AddListener(Select);
-			Vector2 tmp = ((RectTransform) transform).sizeDelta;
+			Vector2 rowSize = ((RectTransform) transform).sizeDelta;
 			// Slides the row in from one row-width to the left.
-			container.DOLocalMoveX(-tmp.x, 0.3f).From().SetRelative().SetEase(Ease.OutBack);
+			container.DOLocalMoveX(-rowSize.x, 0.3f).From().SetRelative().SetEase(Ease.OutBack);
 		}
 
 		private void OnDestroy()

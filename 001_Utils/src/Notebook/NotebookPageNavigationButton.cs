@@ -24,8 +24,8 @@ namespace Notebook
         [SerializeField]
         private OneShotAudio onSelectedSound;
 
-        private Tween scaleOutTween;
-        private Tween scaleInTween;
+        private Tween slideOutTween;
+        private Tween slideInTween;
         private int defaultSortingOrder;
         /// <summary>
         /// Shared by all tab buttons, so at most one tab is raised and shifted at a time.
@@ -60,10 +60,10 @@ namespace Notebook
 
             // Both tweens are built once, kept alive with SetAutoKill(false) and replayed with
             // Restart; the "in" tween returns to the position captured here.
-            scaleInTween  = content.DOAnchorPos(content.anchoredPosition, 0.1f)
+            slideInTween  = content.DOAnchorPos(content.anchoredPosition, 0.1f)
                                    .SetAutoKill(false).Pause();
             // Selected tabs slide 10 units left of their rest position.
-            scaleOutTween = content.DOAnchorPos(posLeft, 0.1f)
+            slideOutTween = content.DOAnchorPos(posLeft, 0.1f)
                                    .SetAutoKill(false).Pause();
         }
 
@@ -79,8 +79,8 @@ namespace Notebook
             }
 
             canvas.sortingOrder = 9;
-            scaleInTween.Pause();
-            scaleOutTween.Restart();
+            slideInTween.Pause();
+            slideOutTween.Restart();
 
             Notebook.Instance.OpenPage(category);
 
@@ -99,8 +99,8 @@ namespace Notebook
         private void Deselect()
         {
             canvas.sortingOrder = defaultSortingOrder;
-            scaleOutTween.Pause();
-            scaleInTween.Restart();
+            slideOutTween.Pause();
+            slideInTween.Restart();
         }
     }
 }

@@ -23,10 +23,10 @@ namespace Utils
 
         public void Update()
         {
-            var windowAspectRatio = new Vector2(Screen.width, Screen.height);
+            var windowResolution = new Vector2(Screen.width, Screen.height);
             // Example: target 1920x1080 and window 1920x1200 give (1, 0.9). Dividing by the larger
             // part keeps (1, 0.9), a centred viewport with 5% bars top and bottom.
-            var aspectRatioDifference = targetResolution / windowAspectRatio;
+            var aspectRatioDifference = targetResolution / windowResolution;
             var size = aspectRatioDifference / Mathf.Max(aspectRatioDifference.x, aspectRatioDifference.y);
             cam.rect = new Rect(default, size) { center = new Vector2(0.5f, 0.5f) };
         }

@@ -7,10 +7,10 @@ namespace Utils
         public static float MarsagliaPolarMethod(float mean, float standardDeviation, float maxDeviation)
         {
             // Example: mean 10, deviation 2 and maxDeviation 3 always give a value in 7..13.
-            float mValue = Mathf.Clamp(GaussianDouble() * standardDeviation, -maxDeviation, maxDeviation);
-            return mean + mValue;
+            float deviation = Mathf.Clamp(Gaussian() * standardDeviation, -maxDeviation, maxDeviation);
+            return mean + deviation;
 
-            float GaussianDouble()
+            float Gaussian()
             {
                 float v, u, sValue;
                 do

@@ -78,8 +78,7 @@ namespace DeskObjects.EvidenceText
             }
 
             // The total counts only the links taken above, not the skipped ones.
-            var max = openLinksInText.Count;
-            linkCounter.AddToMax(max);
+            linkCounter.AddToMax(openLinksInText.Count);
             isInitialized = true;
         }
         
@@ -217,7 +216,7 @@ namespace DeskObjects.EvidenceText
             
             if (!IsLinkRevealed(id))
             {
-                CustomCursor.SetEvidenceLink(GetSelectedLink(id), (pos,x) => OnExposeEvidence(pos,x,textInfo.linkInfo[linkIndex]));
+                CustomCursor.SetEvidenceLink(GetSelectedLink(id), (pos, link) => OnExposeEvidence(pos, link, textInfo.linkInfo[linkIndex]));
             }
         }
 
@@ -346,8 +345,8 @@ namespace DeskObjects.EvidenceText
         public void DrawLinkBounds(TMP_LinkInfo linkInfo, Color evidenceColor, Action onComplete = null)
         {
             bool isDrawing = false;
+            Vector3 bottomLeft = Vector3.zero;
             Vector3 topLeft = Vector3.zero;
-            Vector3 bottomRight = Vector3.zero;
 
             float topmost = float.NegativeInfinity;
             float bottommost = float.PositiveInfinity;
@@ -376,18 +375,18 @@ namespace DeskObjects.EvidenceText
                 if (!isDrawing && isVisible)
                 {
                     isDrawing = true;
-                    topLeft = new Vector3(charInfo.bottomLeft.x, charInfo.descender, 0);
-                    bottomRight = new Vector3(charInfo.bottomLeft.x, charInfo.ascender);
+                    bottomLeft = new Vector3(charInfo.bottomLeft.x, charInfo.descender, 0);
+                    topLeft = new Vector3(charInfo.bottomLeft.x, charInfo.ascender);
 
                     if (linkInfo.linkTextLength == 1)
                     {
                         isDrawing = false;
 
-                        bottomRight = transform.TransformPoint(new Vector3(bottomRight.x, topmost, 0));
-                        topLeft = transform.TransformPoint(new Vector3(topLeft.x, bottommost, 0));
-                        var bottomLeft = transform.TransformPoint(new Vector3(charInfo.topRight.x, bottommost, 0));
+                        topLeft = transform.TransformPoint(new Vector3(topLeft.x, topmost, 0));
+                        bottomLeft = transform.TransformPoint(new Vector3(bottomLeft.x, bottommost, 0));
+                        var bottomRight = transform.TransformPoint(new Vector3(charInfo.topRight.x, bottommost, 0));
                         
-                        sequence.Insert(0, DrawRectangle(bottomRight, bottomLeft, evidenceColor, drawDuration));
+                        sequence.Insert(0, DrawRectangle(topLeft, bottomRight, evidenceColor, drawDuration));
                     }
                 }
 
@@ -395,23 +394,23 @@ namespace DeskObjects.EvidenceText
                 {
                     isDrawing = false;
 
-                    bottomRight = transform.TransformPoint(new Vector3(bottomRight.x, topmost, 0));
-                    topLeft = transform.TransformPoint(new Vector3(topLeft.x, bottommost, 0));
-                    var bottomLeft = transform.TransformPoint(new Vector3(charInfo.topRight.x, bottommost, 0));
+                    topLeft = transform.TransformPoint(new Vector3(topLeft.x, topmost, 0));
+                    bottomLeft = transform.TransformPoint(new Vector3(bottomLeft.x, bottommost, 0));
+                    var bottomRight = transform.TransformPoint(new Vector3(charInfo.topRight.x, bottommost, 0));
                     
-                    sequence.Insert(0, DrawRectangle(bottomRight, bottomLeft, evidenceColor, drawDuration));
+                    sequence.Insert(0, DrawRectangle(topLeft, bottomRight, evidenceColor, drawDuration));
                 }
                 else if (isDrawing && currentLine != textInfo.characterInfo[characterIndex + 1].lineNumber) // If this is not the last character, and there is a line break, draw a box
                 {
                     isDrawing = false;
                     
-                    bottomRight = transform.TransformPoint(new Vector3(bottomRight.x, topmost, 0));
-                    topLeft = transform.TransformPoint(new Vector3(topLeft.x, bottommost, 0));
-                    var bottomLeft = transform.TransformPoint(new Vector3(charInfo.topRight.x, bottommost, 0));
+                    topLeft = transform.TransformPoint(new Vector3(topLeft.x, topmost, 0));
+                    bottomLeft = transform.TransformPoint(new Vector3(bottomLeft.x, bottommost, 0));
+                    var bottomRight = transform.TransformPoint(new Vector3(charInfo.topRight.x, bottommost, 0));
 
                     drawDuration += DrawDuration;
                     
-                    sequence.Insert(0, DrawRectangle(bottomRight, bottomLeft, evidenceColor, drawDuration));
+                    sequence.Insert(0, DrawRectangle(topLeft, bottomRight, evidenceColor, drawDuration));
 
                     // Reset the vertical bounds so the next line's box uses only its own
                     // characters.

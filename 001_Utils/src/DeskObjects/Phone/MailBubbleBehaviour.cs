@@ -96,15 +96,15 @@ namespace DeskObjects.Phone
             
             for (float time = 0f; time < duration; time += Time.deltaTime)
             {
-                var scalation = time / duration;
+                var progress = time / duration;
                 
                 if (isMinimizing)
                 {
-                    targetTransform.localScale = targetScale + (initialScale - targetScale) * shrinkAnimation.Evaluate(scalation);
+                    targetTransform.localScale = targetScale + (initialScale - targetScale) * shrinkAnimation.Evaluate(progress);
                 }
                 else
                 {
-                    targetTransform.localScale = minSizeScale + (targetScale - minSizeScale) * growthAnimation.Evaluate(scalation);
+                    targetTransform.localScale = minSizeScale + (targetScale - minSizeScale) * growthAnimation.Evaluate(progress);
                 }
 
                 yield return null;
@@ -129,9 +129,9 @@ namespace DeskObjects.Phone
             // half holds the target position.
             for (float time = 0f; time < duration * 2; time += Time.deltaTime)
             {
-                var movement = time / duration;
+                var progress = time / duration;
 
-                targetTransform.localPosition = Vector3.Lerp(initialPosition, targetPosition, movement);
+                targetTransform.localPosition = Vector3.Lerp(initialPosition, targetPosition, progress);
                 yield return null;
             }
         }

@@ -178,11 +178,11 @@ namespace DeskObjects.Textbook
             
             // SetPage overwrites lastPage, so the open page is restored afterwards and reopening
             // returns to it.
-            var tmp = currentPage;
+            var openPage = currentPage;
             
             SetPage(0);
             
-            lastPage = tmp;
+            lastPage = openPage;
         }
         
         public void NextPage()

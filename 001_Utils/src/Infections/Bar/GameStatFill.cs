@@ -11,11 +11,11 @@ namespace Infections.Bar
         [SerializeField] private BoolReader dayEndScreenDisplayed;
         [SerializeField] private FloatWriter currentValue;
 
-        private ImageFillAmountSetterLerpModule fillAmount;
+        private ImageFillAmountSetterLerpModule fillModule;
         private float dayStartValue;
         private void Awake()
         {
-            fillAmount = GetComponent<ImageFillAmountSetterLerpModule>();
+            fillModule = GetComponent<ImageFillAmountSetterLerpModule>();
         }
 
         private void Start()
@@ -31,14 +31,14 @@ namespace Infections.Bar
             if (show)
             {
                 // Shows the change since dayStartValue while the day-end screen is up.
-                fillAmount.ShowDifference(dayStartValue);
+                fillModule.ShowDifference(dayStartValue);
             }
             else
             {
                 // Hiding the screen starts a new day: the current value becomes the baseline and
                 // the shown difference is folded in.
                 dayStartValue = currentValue.Value;
-                fillAmount.ResolveDifference(currentValue.Value);
+                fillModule.ResolveDifference(currentValue.Value);
             }
         }
     }

@@ -15,8 +15,8 @@ namespace Utils.Moduls
         [SerializeField] private float duration = 0.2f;
         [SerializeField] private float scaling = 0.95f;
 
-        private Tween scaleUp;
-        private Tween scaleDown;
+        private Tween shrinkTween;
+        private Tween restoreTween;
 
         private bool isScaled;
         
@@ -29,53 +29,53 @@ namespace Utils.Moduls
         {
             // Both targets come from the scale at Awake, so later scale changes from elsewhere are
             // overwritten.
-            scaleUp = transform.DOScale(transform.localScale * scaling, duration)
+            shrinkTween = transform.DOScale(transform.localScale * scaling, duration)
                 .SetAutoKill(false)
                 .Pause();
             
-            scaleDown = transform.DOScale(transform.localScale, duration)
+            restoreTween = transform.DOScale(transform.localScale, duration)
                 .SetAutoKill(false)
                 .SetDelay(0.1f)
                 .Pause();
 
-            EventTrigger.Entry entryScaleDown = new EventTrigger.Entry
+            EventTrigger.Entry entryRestore = new EventTrigger.Entry
             {
                 eventID = EventTriggerType.PointerUp
             };
             
-            EventTrigger.Entry entryScaleUp = new EventTrigger.Entry
+            EventTrigger.Entry entryShrink = new EventTrigger.Entry
             {
                 eventID = EventTriggerType.PointerDown
             };
             
             // Pointer exit also restores, so dragging off without releasing does not leave the
             // object shrunk.
-            EventTrigger.Entry entryScaleDownSafe = new EventTrigger.Entry
+            EventTrigger.Entry entryRestoreSafe = new EventTrigger.Entry
             {
                 eventID = EventTriggerType.PointerExit
             };
 
-            trigger.triggers.Add(entryScaleDownSafe);
-            trigger.triggers.Add(entryScaleUp);
-            trigger.triggers.Add(entryScaleDown);
+            trigger.triggers.Add(entryRestoreSafe);
+            trigger.triggers.Add(entryShrink);
+            trigger.triggers.Add(entryRestore);
             
-            entryScaleDown.callback.AddListener(_ => ScaleDown());
-            entryScaleUp.callback.AddListener(_ => ScaleUp());
-            entryScaleDownSafe.callback.AddListener(_ => ScaleDown());
+            entryRestore.callback.AddListener(_ => Restore());
+            entryShrink.callback.AddListener(_ => Shrink());
+            entryRestoreSafe.callback.AddListener(_ => Restore());
         }
 
-        private void ScaleUp()
+        private void Shrink()
         {
             isScaled = true;
-            scaleUp.Restart();
+            shrinkTween.Restart();
         }
 
-        private void ScaleDown()
+        private void Restore()
         {
             // Without this flag, exit after release would restart the restore a second time.
             if (!isScaled) return;
             
-            scaleDown.Restart();
+            restoreTween.Restart();
             isScaled = false;
         }
     }
