@@ -10,8 +10,8 @@ namespace Plugins.ScriptableVariables
 		[SerializeField]
 		private FloatEvent[] unityEvents;
 
-		private float oldValueDecreased;
 		private float oldValueIncreased;
+		private float oldValueDecreased;
 
 		/// <summary>
 		/// Both trackers start at the current value, so the first change is compared against it and
@@ -21,8 +21,8 @@ namespace Plugins.ScriptableVariables
 		{
 			base.Setup();
 
-			oldValueDecreased = Value;
 			oldValueIncreased = Value;
+			oldValueDecreased = Value;
 		}
 
 		/// <summary>
@@ -37,22 +37,22 @@ namespace Plugins.ScriptableVariables
 					return value =>
 					{
 						// Example: tracked 5, new 3 fires; new 3 again doesn't fire.
-						if (oldValueIncreased > value)
-						{
-							unityEvents[index].Invoke(value);
-						}
-
-						oldValueIncreased = value;
-					};
-				case 2:
-					return value =>
-					{
-						if (oldValueDecreased < value)
+						if (oldValueDecreased > value)
 						{
 							unityEvents[index].Invoke(value);
 						}
 
 						oldValueDecreased = value;
+					};
+				case 2:
+					return value =>
+					{
+						if (oldValueIncreased < value)
+						{
+							unityEvents[index].Invoke(value);
+						}
+
+						oldValueIncreased = value;
 					};
 				default:
 					// Slot 0 and any other index forward every value.
@@ -60,7 +60,7 @@ namespace Plugins.ScriptableVariables
 			}
 		}
 
-		[SerializeField, UsedImplicitlyAttribute]
+		[SerializeField, UsedImplicitly]
 		private string[] unityEventNames = new[]
 		{
 			"On Value Changed",

@@ -10,8 +10,8 @@ namespace Plugins.ScriptableVariables
 		[SerializeField]
 		private FloatEvent[] unityEvents;
 
-		private float oldValueDecreased;
 		private float oldValueIncreased;
+		private float oldValueDecreased;
 
 		/// <summary>
 		/// Both trackers are seeded from the current value after base setup.
@@ -20,8 +20,8 @@ namespace Plugins.ScriptableVariables
 		{
 			base.Setup();
 
-			oldValueDecreased = Value;
 			oldValueIncreased = Value;
+			oldValueDecreased = Value;
 		}
 
 		/// <summary>
@@ -37,22 +37,22 @@ namespace Plugins.ScriptableVariables
 					{
 						// This tracker is always overwritten afterwards, so each call compares
 						// only against the immediately preceding value.
-						if (oldValueIncreased > value)
-						{
-							unityEvents[index].Invoke(value);
-						}
-
-						oldValueIncreased = value;
-					};
-				case 2:
-					return value =>
-					{
-						if (oldValueDecreased < value)
+						if (oldValueDecreased > value)
 						{
 							unityEvents[index].Invoke(value);
 						}
 
 						oldValueDecreased = value;
+					};
+				case 2:
+					return value =>
+					{
+						if (oldValueIncreased < value)
+						{
+							unityEvents[index].Invoke(value);
+						}
+
+						oldValueIncreased = value;
 					};
 				default:
 					// This forwards every change unfiltered.
@@ -60,7 +60,7 @@ namespace Plugins.ScriptableVariables
 			}
 		}
 
-		[SerializeField, UsedImplicitlyAttribute]
+		[SerializeField, UsedImplicitly]
 		private string[] unityEventNames = new[]
 		{
 			"On Value Changed",

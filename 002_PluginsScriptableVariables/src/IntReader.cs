@@ -10,8 +10,8 @@ namespace Plugins.ScriptableVariables
 		[SerializeField]
 		private IntEvent[] unityEvents;
 
-		private int oldValueDecreased;
 		private int oldValueIncreased;
+		private int oldValueDecreased;
 
 		/// <summary>
 		/// The trackers are seeded with the current value so the first comparison is meaningful.
@@ -20,8 +20,8 @@ namespace Plugins.ScriptableVariables
 		{
 			base.Setup();
 
-			oldValueDecreased = Value;
 			oldValueIncreased = Value;
+			oldValueDecreased = Value;
 		}
 
 		/// <summary>
@@ -37,22 +37,22 @@ namespace Plugins.ScriptableVariables
 					{
 						// Example: tracked 4, new 2 fires and stores 2; a later 3 doesn't fire
 						// here.
-						if (oldValueIncreased > value)
-						{
-							unityEvents[index].Invoke(value);
-						}
-
-						oldValueIncreased = value;
-					};
-				case 2:
-					return value =>
-					{
-						if (oldValueDecreased < value)
+						if (oldValueDecreased > value)
 						{
 							unityEvents[index].Invoke(value);
 						}
 
 						oldValueDecreased = value;
+					};
+				case 2:
+					return value =>
+					{
+						if (oldValueIncreased < value)
+						{
+							unityEvents[index].Invoke(value);
+						}
+
+						oldValueIncreased = value;
 					};
 				default:
 					// Any other index forwards every value.
@@ -60,7 +60,7 @@ namespace Plugins.ScriptableVariables
 			}
 		}
 
-		[SerializeField, UsedImplicitlyAttribute]
+		[SerializeField, UsedImplicitly]
 		private string[] unityEventNames = new[]
 		{
 			"On Value Changed",

@@ -10,8 +10,8 @@ namespace Plugins.ScriptableVariables
 		[SerializeField]
 		private IntEvent[] unityEvents;
 
-		private int oldValueDecreased;
 		private int oldValueIncreased;
+		private int oldValueDecreased;
 
 		/// <summary>
 		/// Both trackers start from the current value after base setup.
@@ -20,8 +20,8 @@ namespace Plugins.ScriptableVariables
 		{
 			base.Setup();
 
-			oldValueDecreased = Value;
 			oldValueIncreased = Value;
+			oldValueDecreased = Value;
 		}
 
 		/// <summary>
@@ -35,23 +35,23 @@ namespace Plugins.ScriptableVariables
 				case 1:
 					return value =>
 					{
-						if (oldValueIncreased > value)
-						{
-							unityEvents[index].Invoke(value);
-						}
-
-						oldValueIncreased = value;
-					};
-				case 2:
-					return value =>
-					{
-						// The tracker updates whether or not the event fired.
-						if (oldValueDecreased < value)
+						if (oldValueDecreased > value)
 						{
 							unityEvents[index].Invoke(value);
 						}
 
 						oldValueDecreased = value;
+					};
+				case 2:
+					return value =>
+					{
+						// The tracker updates whether or not the event fired.
+						if (oldValueIncreased < value)
+						{
+							unityEvents[index].Invoke(value);
+						}
+
+						oldValueIncreased = value;
 					};
 				default:
 					// This forwards unfiltered.
@@ -59,7 +59,7 @@ namespace Plugins.ScriptableVariables
 			}
 		}
 
-		[SerializeField, UsedImplicitlyAttribute]
+		[SerializeField, UsedImplicitly]
 		private string[] unityEventNames = new[]
 		{
 			"On Value Changed",

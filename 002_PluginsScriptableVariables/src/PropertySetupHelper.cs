@@ -10,11 +10,11 @@ namespace Plugins.ScriptableVariables
     public static class PropertySetupHelper
     {
         private static readonly List<BindData> OpenRequests = new List<BindData>();
-        private static bool prozessNewRequests;
+        private static bool processNewRequests;
 
         public static void RequestSetup(BindData bindData)
         {
-            if (prozessNewRequests)
+            if (processNewRequests)
             {
                 Setup(bindData);
                 return;
@@ -31,7 +31,7 @@ namespace Plugins.ScriptableVariables
         [RuntimeInitializeOnLoadMethod]
         private static void BootUp()
         {
-            prozessNewRequests = true;
+            processNewRequests = true;
             SetupOpenRequests();
 
             ResetHelper.Instance.restartPropertySetupHelper += Restart;
@@ -57,11 +57,11 @@ namespace Plugins.ScriptableVariables
 
         private static void Restart()
         {
-            prozessNewRequests = true;
+            processNewRequests = true;
             SetupOpenRequests();
         }
 
         public static void Pause()
-            => prozessNewRequests = false;
+            => processNewRequests = false;
     }
 }

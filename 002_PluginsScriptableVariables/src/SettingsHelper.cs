@@ -39,9 +39,9 @@ namespace Plugins.ScriptableVariables
 		/// Dictionary.Add throws on an existing id, so check Exists first; every new entry rewrites
 		/// the whole file.
 		/// </summary>
-		public static void CreateEntry(int guiId, string value, string name)
+		public static void CreateEntry(int id, string value, string name)
 		{
-			data.Add(guiId, new ValueDescription(name, value));
+			data.Add(id, new ValueDescription(name, value));
 			SaveData();
 		}
 
