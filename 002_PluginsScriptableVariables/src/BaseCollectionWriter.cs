@@ -123,13 +123,13 @@ namespace Plugins.ScriptableVariables
             // if we're not using a local value, then get the relay from the variable
             !useLocalValue ? base.ElementAddedRelay 
                 // if we are using a local value, then get the relay link for this local instance
-                : (IRelayLink<T>) elementAddedRelay;
+                : elementAddedRelay;
 
         public override IRelayLink<T> ElementRemovedRelay => 
             // if we're not using a local value, then get the relay from the variable
             !useLocalValue ? base.ElementRemovedRelay 
                 // if we are using a local value, then get the relay link for this local instance
-                 : (IRelayLink<T>) elementRemovedRelay;
+                 : elementRemovedRelay;
 
         public override int Count => 
             // if we're not using a local value, then get the count from the variable

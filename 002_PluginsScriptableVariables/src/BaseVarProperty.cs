@@ -105,6 +105,5 @@ namespace Plugins.ScriptableVariables
     /// </summary>
     public abstract class BaseVarProperty : GenericVarProperty
     {
-        protected BaseVarProperty() { }
     }
 }

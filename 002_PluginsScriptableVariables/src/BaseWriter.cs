@@ -61,7 +61,7 @@ namespace Plugins.ScriptableVariables
             // if we're not using a local value, then let it operate on the serialized variable
             !useLocalValue ? base.Relay 
                 // if we are using a local value, then get the relay link for this local instance
-                : (IRelayLink<T>) relay;
+                : relay;
 
         public override IRelayBinding BindListener(Action<T> listener, bool callNow = false) =>
             // if we're not using a local value, let it operate on the serialized variable

@@ -23,7 +23,7 @@ namespace Plugins.ScriptableVariables
 		/// These are the inspector labels for the event slots; reordering them moves which event
 		/// each index fires.
 		/// </summary>
-		[SerializeField, UsedImplicitlyAttribute]
+		[SerializeField, UsedImplicitly]
 		private string[] unityEventNames = new[]
 		{
 			"On Element Added",

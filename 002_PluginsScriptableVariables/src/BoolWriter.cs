@@ -36,7 +36,7 @@ namespace Plugins.ScriptableVariables
 		/// <summary>
 		/// The order here is the order of the index switch above.
 		/// </summary>
-		[SerializeField, UsedImplicitlyAttribute]
+		[SerializeField, UsedImplicitly]
 		private string[] unityEventNames = new[]
 		{
 			"On Value Changed",

@@ -42,7 +42,6 @@ namespace Plugins.ScriptableVariables
             switch (arithmeticOperation)
             {
                 case ScriptableVarUtils.ArithmeticOperation.ADD:
-                    // Int path: 7 / 2 gives 3, and 7 % 2 gives 1.
                     if (UseIntValues)
                         SetValue(numericComponentOne.IntValue + numericComponentTwo.IntValue);
                     else
@@ -62,6 +61,7 @@ namespace Plugins.ScriptableVariables
                         SetValue(numericComponentOne.FloatValue * numericComponentTwo.FloatValue);
                     break;
                 case ScriptableVarUtils.ArithmeticOperation.DIVIDE:
+                    // Int path: 7 / 2 gives 3, and 7 % 2 gives 1.
                     // Int division or modulo by zero would throw, so a zero divisor takes the float
                     // path, which gives infinity or NaN instead.
                     if (UseIntValues && numericComponentTwo.IntValue != 0)

@@ -39,7 +39,7 @@ namespace Plugins.ScriptableVariables
             // if we're not using a local value, then get the relay from the variable
             !useLocalValue ? base.Relay 
                 // if we are using a local value, then get the relay link for this local instance
-                : (IRelayLink) relay;
+                : relay;
 
         /// <summary>
         /// The flag is read at bind time. A listener stays on the relay it was bound to if

@@ -21,7 +21,7 @@ namespace Plugins.ScriptableVariables
 		/// <summary>
 		/// This order defines the meaning of each index in unityEvents.
 		/// </summary>
-		[SerializeField, UsedImplicitlyAttribute]
+		[SerializeField, UsedImplicitly]
 		private string[] unityEventNames = new[]
 		{
 			"On Element Added",

@@ -21,7 +21,7 @@ namespace Plugins.ScriptableVariables
 		/// <summary>
 		/// These are the inspector labels; keep them aligned with the unityEvents indices.
 		/// </summary>
-		[SerializeField, UsedImplicitlyAttribute]
+		[SerializeField, UsedImplicitly]
 		private string[] unityEventNames = new[]
 		{
 			"On Element Added",

@@ -21,7 +21,7 @@ namespace Plugins.ScriptableVariables
 		/// <summary>
 		/// This order fixes the meaning of the indices.
 		/// </summary>
-		[SerializeField, UsedImplicitlyAttribute]
+		[SerializeField, UsedImplicitly]
 		private string[] unityEventNames = new[]
 		{
 			"On Element Added",

@@ -21,7 +21,7 @@ namespace Plugins.ScriptableVariables
 		/// <summary>
 		/// These labels align by position with unityEvents.
 		/// </summary>
-		[SerializeField, UsedImplicitlyAttribute]
+		[SerializeField, UsedImplicitly]
 		private string[] unityEventNames = new[]
 		{
 			"On Element Added",

@@ -8,7 +8,7 @@ namespace Plugins.ScriptableVariables
   /// </summary>
   public class IntListener : MonoBehaviour
   {
-    [SerializeField, UsedImplicitlyAttribute]
+    [SerializeField, UsedImplicitly]
     private IntReader intReader;
   }
 }

@@ -21,7 +21,7 @@ namespace Plugins.ScriptableVariables
 		/// <summary>
 		/// The order of these names defines the event index meanings.
 		/// </summary>
-		[SerializeField, UsedImplicitlyAttribute]
+		[SerializeField, UsedImplicitly]
 		private string[] unityEventNames = new[]
 		{
 			"On Element Added",

@@ -8,7 +8,7 @@ namespace Plugins.ScriptableVariables
   /// </summary>
   public class StringListener : MonoBehaviour
   {
-    [SerializeField, UsedImplicitlyAttribute]
+    [SerializeField, UsedImplicitly]
     private StringReader stringReader;
   }
 }

@@ -8,7 +8,7 @@ namespace Plugins.ScriptableVariables
   /// </summary>
   public class Vector2Listener : MonoBehaviour
   {
-    [SerializeField, UsedImplicitlyAttribute]
+    [SerializeField, UsedImplicitly]
     private Vector2Reader vector2Reader;
   }
 }

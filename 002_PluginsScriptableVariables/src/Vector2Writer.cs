@@ -18,7 +18,7 @@ namespace Plugins.ScriptableVariables
 			return unityEvents[index].Invoke;
 		}
 
-		[SerializeField, UsedImplicitlyAttribute]
+		[SerializeField, UsedImplicitly]
 		private string[] unityEventNames = new[]
 		{
 			"On Value Changed",

@@ -19,6 +19,6 @@ namespace Plugins.ScriptableVariables
             return unityEvents[index].Invoke;
         }
         [SerializeField, UsedImplicitly]
-        private string[] unityEventNames = new string[2] { "On Element Added", "On Element Removed" };
+        private string[] unityEventNames = new[] { "On Element Added", "On Element Removed" };
     }
 }

@@ -18,6 +18,6 @@ namespace Plugins.ScriptableVariables
             return unityEvents[index].Invoke;
         }
         [SerializeField, UsedImplicitly]
-        private string[] unityEventNames = new string[1] { "On Value Changed" };
+        private string[] unityEventNames = new[] { "On Value Changed" };
     }
 }

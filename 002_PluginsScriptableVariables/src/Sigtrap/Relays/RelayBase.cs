@@ -30,8 +30,7 @@ namespace Sigtrap.Relays
 
         public void AddListener(TDelegate listener, bool allowDuplicates = false)
         {
-            uint index;
-            if (allowDuplicates || !Find(_listeners, _count, listener, out index))
+            if (allowDuplicates || !Find(_listeners, _count, listener, out _))
             {
                 _count = Add(ref _listeners, _count, listener);
             }
@@ -39,8 +38,7 @@ namespace Sigtrap.Relays
 
         public void AddOnce(TDelegate listener, bool allowDuplicates = false)
         {
-            uint index;
-            if (allowDuplicates || !Find(_listenersOnce, _onceCount, listener, out index))
+            if (allowDuplicates || !Find(_listenersOnce, _onceCount, listener, out _))
             {
                 _onceCount = Add(ref _listenersOnce, _onceCount, listener);
             }
